@@ -1,5 +1,5 @@
 using OAEShared;
-using OAEShared.LinkDelegation;
+using static OAEShared.LinkDelegation;
 using System;
 using System.Diagnostics;
 using System.Linq;
@@ -208,8 +208,7 @@ namespace OAELinkDelegator
             {
                 if (Options.Instance.UseOwnOutlookInstance)
                 {
-                    var OutlookType = Marshal.GetTypeFromCLSID(new Guid("0006F03A-0000-0000-C000-000000000046"));
-                    outlookApplication = (Outlook.Application)Activator.CreateInstance(OutlookType);
+                    outlookApplication = new Microsoft.Office.Interop.Outlook.Application();
                 }
                 else
                 {
@@ -228,8 +227,7 @@ namespace OAELinkDelegator
                 if (outlookApplication == null)
                 {
                     //weitermachen mit eigener Instanz
-                    var OutlookType = Marshal.GetTypeFromCLSID(new Guid("0006F03A-0000-0000-C000-000000000046"));
-                    outlookApplication = (Outlook.Application)Activator.CreateInstance(OutlookType);
+                    outlookApplication = new Microsoft.Office.Interop.Outlook.Application();
                 }
             }
             catch (Exception ex)

@@ -1,5 +1,3 @@
-using ErrorLog;
-
 using Newtonsoft.Json;
 
 using System;

@@ -709,7 +709,7 @@ namespace OAEShared
                 // The Displayed setting compares against the size the attachment reports.
                 // Otherwise the actual data length is used: the data bytes for Outlook and
                 // FileSize for Redemption.
-                if (Options.Instance.FilterSizeType == FileSizeFilter.SizeTypes.Displayed)
+                if (Options.Instance.FilterSizeType == FileSizeFilter.SizeTypes.DisplayedSize)
                 {
                     // attachmentRDO is used whenever attachmentO is null, so at least one of the
                     // two must be supplied.

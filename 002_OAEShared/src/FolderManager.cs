@@ -79,7 +79,7 @@ namespace OAEShared
 
         private static Microsoft.Office.Interop.Outlook.Application CreateOutlookApplication()
         {
-            return (Microsoft.Office.Interop.Outlook.Application)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid(OutlookApplicationClsid)));
+            return new Microsoft.Office.Interop.Outlook.Application();
         }
 
         private static Microsoft.Office.Interop.Outlook.Application GetOutlookApplication()

@@ -1,19 +1,21 @@
-using Microsoft.Win32;
 using System;
 using System.Globalization;
+using System.IO;
 using System.Windows.Forms;
 
 /*
-    Registry key computer\HKEY_CURRENT_USER\SOFTWARE\Ixvidex Software\Outlook Attachment Extractor
+    Folder %APPDATA%\Ixvidex Software\Outlook Attachment Extractor\IPC, one file per value
+    (formerly the registry key HKEY_CURRENT_USER\SOFTWARE\Ixvidex Software\Outlook Attachment Extractor,
+    which Mono does not share between running processes)
 */
 namespace OAEShared {
     /// <summary>
-    /// Run state shared between the tool's processes, kept as string values under one per-user
-    /// registry key so every process reads the same flags and counters.
+    /// Run state shared between the tool's processes, kept as text in one small per-user file per
+    /// value so every process reads the same flags and counters.
     /// </summary>
     public static class IPCInfo {
         private const string cProductName = "Outlook Attachment Extractor";
-        private const string cRegistryRoot = @"HKEY_CURRENT_USER\SOFTWARE\Ixvidex Software\Outlook Attachment Extractor";
+        private static readonly string cDirectory = Path.Combine( Environment.GetFolderPath( Environment.SpecialFolder.ApplicationData ), "Ixvidex Software", "Outlook Attachment Extractor", "IPC" );
 
         /// <summary>
         /// Only processes whose product name starts with the main product name reset the shared
@@ -57,6 +59,18 @@ namespace OAEShared {
             set => SetValue( "ProcessorsNextRun", value.ToString( OriginalCultureInfo ) );
         }
 
+        public static DateTime WatchersNextRun {
+            get {
+                if ( DateTime.TryParse( GetValue( "WatchersNextRun" ), OriginalCultureInfo, DateTimeStyles.None, out DateTime nextRun ) == false ) {
+                    return DateTime.MinValue;
+                }
+
+                return nextRun;
+            }
+
+            set => SetValue( "WatchersNextRun", value.ToString( OriginalCultureInfo ) );
+        }
+
         public static long LastReceived {
             get => GetInt64Value("LastMessageReceived");
             set => SetValue( "LastMessageReceived", value );
@@ -97,6 +111,25 @@ namespace OAEShared {
             set => SetValue( "ShutDownProcesses", value );
         }
 
+        /// <summary>
+        /// Set while the processor or the post-processor waits for the watcher to finish; the
+        /// watcher then sets WatcherIsWaiting and lets them go first.
+        /// </summary>
+        public static bool ProcessorIsWaiting {
+            get => GetBoolValue("ProcessorIsWaiting");
+            set => SetValue( "ProcessorIsWaiting", value );
+        }
+
+        public static bool PostProcessorIsWaiting {
+            get => GetBoolValue("PostProcessorIsWaiting");
+            set => SetValue( "PostProcessorIsWaiting", value );
+        }
+
+        public static bool WatcherIsWaiting {
+            get => GetBoolValue("WatcherIsWaiting");
+            set => SetValue( "WatcherIsWaiting", value );
+        }
+
         private static int GetIntValue( string valueName ) {
             if ( int.TryParse( GetValue( valueName ), out int value ) == false ) {
                 return 0;
@@ -122,30 +155,44 @@ namespace OAEShared {
         }
 
         /// <summary>
-        /// Registry.GetValue returns the default "0" when the value name is absent, but null when
-        /// the key itself is absent; the TryParse callers then fall back to 0 or false.
+        /// Read fresh on every call. A missing file (or folder) reads as the default "0"; the
+        /// TryParse callers then fall back to 0 or false.
         /// </summary>
         private static string GetValue( string valueName ) {
-            string value = "0";
-
-            value = ( string )Registry.GetValue( cRegistryRoot, valueName, value );
-
-            return value;
+            try {
+                return File.ReadAllText( Path.Combine( cDirectory, valueName ) );
+            }
+            catch ( IOException ) {
+                return "0";
+            }
         }
 
         /// <summary>
         /// Every value is stored as text, including numbers, bools and enum names, which is why
-        /// each getter parses on read.
+        /// each getter parses on read. The text goes to a temporary file that is then renamed over
+        /// the value's file, so a reader sees the old or the new value, never half of one.
         /// </summary>
         private static void SetValue( string valueName, object value ) {
-            Registry.SetValue( cRegistryRoot, valueName, value, RegistryValueKind.String );
+            string fileName = Path.Combine( cDirectory, valueName );
+            string tempFileName = $"{fileName}.{Guid.NewGuid():N}.tmp";
+
+            Directory.CreateDirectory( cDirectory );
+            File.WriteAllText( tempFileName, Convert.ToString( value ) );
+            try {
+                File.Move( tempFileName, fileName );
+            }
+            catch ( IOException ) {
+                // The value's file exists already: replace it in one rename.
+                File.Replace( tempFileName, fileName, null );
+            }
         }
 
         public enum Processes {
             None,
             Processor,
             PostProcessor,
-            LinkEditor
+            LinkEditor,
+            WatcherStarting
         }
     }
 }

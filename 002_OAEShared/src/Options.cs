@@ -51,12 +51,12 @@ namespace OAEShared {
         UseAutoModus = false;
         AutoModusSendReceiveInterval = 15;
 
-        LinkDelegationTask = LinkDelegation.Tasks.ShowMenu;
+        LinkDelegationTask = LinkDelegation.Tasks.Ask;
 
         LimitNumberOfProcessingsPerRun = false;
-        FilterSizeType = FileSizeFilter.SizeTypes.Displayed;
+        FilterSizeType = FileSizeFilter.SizeTypes.DisplayedSize;
 
-        AppDataBaseDirectoryType = AppData.BaseDirectoryTypes.Default;
+        AppDataBaseDirectoryType = AppData.BaseDirectoryTypes.Standard;
         CustomAppDataBaseDirectory = "";
 
         FileDateToUse = FileDates.CurrentDate;

@@ -6,8 +6,6 @@ namespace OAEShared
     using System.Linq;
     using System.Text.RegularExpressions;
 
-    using ErrorLog;
-
     using Redemption;
 
     using static OAEShared.Importer;

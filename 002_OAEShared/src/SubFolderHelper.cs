@@ -4,8 +4,6 @@ namespace OAEShared
     using System.Collections.Generic;
     using System.Linq;
 
-    using ErrorLog;
-
     using Microsoft.Office.Interop.Outlook;
 
     using Redemption;
@@ -140,12 +138,12 @@ namespace OAEShared
         /// Escapes slashes in a single folder name so that only real level separators remain as "\"
         /// in the joined path.
         /// </summary>
-        public static string ReplaceSlashesWithEntities(string s)
+        public static string ReplaceSlashesWithEntities(this string s)
         {
             return s.Replace(@"/", @"%2F").Replace(@"\", @"%5C");
         }
 
-        public static string ReplaceEntitiesWithSlashes(string s)
+        public static string ReplaceEntitiesWithSlashes(this string s)
         {
             return s.Replace(@"%2F", @"/").Replace(@"%5C", @"\");
         }

@@ -1,7 +1,7 @@
 using Ionic.Zip;
 using Microsoft.Office.Interop.Outlook;
 using Microsoft.Win32;
-using OAEProcessor.Classes;
+using OAEPostProcessor.Classes;
 using OAEShared;
 using OAEShared.LinkFiles;
 using Redemption;
@@ -83,7 +83,7 @@ namespace OAEProcessor
 			// Checking starts at the oldest received date in the log, so mail back to that point
 			// is rescanned and the processed-ID list filters what was already done. With an empty
 			// log the safety item is used, and without one the start time of the program.
-			_processedItems = ProcessedItems.Load(true, ProcessedItem.ItemProcessType.MailRelated);
+			_processedItems = ProcessedItems.Load(true, ProcessedItem.ItemProcessType.Regular);
 			if (_processedItems.Items.Any())
 			{
 				_lastCheckDate = _processedItems.Items.Min(i => i.ReceivedDate);
@@ -96,7 +96,7 @@ namespace OAEProcessor
 			_processedIDs = ProcessedIDs.Load();
 			var idsCount = _processedIDs.Items.Count;
 			// Merges IDs from the item log into the ID list, which is saved only when it grew.
-			_processedIDs.ImportFrom(_processedItems.Items.Where(i => i.ProcessType == ProcessedItem.ItemProcessType.MailRelated));
+			_processedIDs.ImportFrom(_processedItems.Items.Where(i => i.ProcessType == ProcessedItem.ItemProcessType.Regular));
 			if (_processedIDs.Items.Count != idsCount)
 			{
 				_processedIDs.Save();
@@ -120,7 +120,7 @@ namespace OAEProcessor
 				switch (IPCInfo.CurrentProcess)
 				{
 					// Manual processing is run elsewhere; this tick only reschedules.
-					case IPCInfo.Processes.ManualProcessing:
+					case IPCInfo.Processes.PostProcessor:
 						break;
 
 					case IPCInfo.Processes.LinkEditor:
@@ -184,7 +184,7 @@ namespace OAEProcessor
 		/// </summary>
 		private void RunProcessor()
 		{
-			IPCInfo.CurrentProcess = IPCInfo.Processes.Processing;
+			IPCInfo.CurrentProcess = IPCInfo.Processes.Processor;
 			_processing = true;
 
 			_processorStarted = DateTime.Now;
@@ -201,7 +201,7 @@ namespace OAEProcessor
 				}
 			}
 
-			if ((DateTime.Now - _lastSubsequentReplacementPerformed).Hours > 2)
+			if ((DateTime.Now - _lastSubsequentReplacementPerformed).TotalHours > 2)
 			{
 				PerformSubsequentReplacement();
 				_lastSubsequentReplacementPerformed = DateTime.Now;
@@ -488,7 +488,7 @@ namespace OAEProcessor
 													// is kept for replacement, and only for attachments
 													// embedded by value. The same name saved by a later
 													// profile does not overwrite it.
-													if (profile.ExecutionManager.GetReplaceExtractedAttachments(emailAttachmentSet.Email.ReceivedTime) && emailAttachmentSet.EmbeddingType == EmailAttachmentSetO.EmbeddingTypes.ByValue && !extractedAttachmentPaths.ContainsKey(outlookAttachment.FileName))
+													if (profile.ExecutionManager.GetReplaceExtractedAttachments(emailAttachmentSet.Email.ReceivedTime) && emailAttachmentSet.EmbeddingType == EmailAttachmentSetO.EmbeddingTypes.NotEmbedded && !extractedAttachmentPaths.ContainsKey(outlookAttachment.FileName))
 													{
 														extractedAttachmentPaths.Add(outlookAttachment.FileName, processedItem.AttachmentPath);
 													}
@@ -498,7 +498,7 @@ namespace OAEProcessor
 												// entries and profiles of this mail, so a single
 												// failed execution blocks the follow-up actions for
 												// the whole mail.
-												errorOccured |= processedItem.ProcessStatus == ProcessedItem.ItemProcessStatus.ExecutionFailed;
+												errorOccured |= processedItem.ProcessStatus == ProcessedItem.ItemProcessStatus.Error;
 												if (!errorOccured)
 												{
 													// The stored archive's file name becomes the folder
@@ -515,7 +515,7 @@ namespace OAEProcessor
 											{
 												try
 												{
-													if (profile.ZipManager.ZIPArchiveNameToUse == ZipManager.ZIPArchiveNames.UseArchiveFilePath)
+													if (profile.ZipManager.ZIPArchiveNameToUse == ZipManager.ZIPArchiveNames.DynamicName)
 													{
 														// Copying keeps the already logged archive item from
 														// being changed by what follows.
@@ -536,7 +536,7 @@ namespace OAEProcessor
 													// have been changed to each other, which confuses our algorithm (we are dealing with 2 dimensions: Attachments and zip entries.)
 													string zipArchiveNameToUse;
 
-													if (profile.ZipManager.ZIPArchiveNameToUse == ZipManager.ZIPArchiveNames.UseArchiveFilePath && !string.IsNullOrEmpty(zipArchiveName))
+													if (profile.ZipManager.ZIPArchiveNameToUse == ZipManager.ZIPArchiveNames.DynamicName && !string.IsNullOrEmpty(zipArchiveName))
 													{
 														zipArchiveNameToUse = zipArchiveName;
 													}
@@ -558,7 +558,7 @@ namespace OAEProcessor
 
 														attachmentSaved |= ProcessAttachment(processedProfiles, savedAttachments, processedItem);
 
-														errorOccured |= processedItem.ProcessStatus == ProcessedItem.ItemProcessStatus.ExecutionFailed;
+														errorOccured |= processedItem.ProcessStatus == ProcessedItem.ItemProcessStatus.Error;
 													}
 												}
 												finally
@@ -579,13 +579,13 @@ namespace OAEProcessor
 											{
 												attachmentSaved = true;
 
-												if (profile.ExecutionManager.GetReplaceExtractedAttachments(emailAttachmentSet.Email.ReceivedTime) && emailAttachmentSet.EmbeddingType == EmailAttachmentSetO.EmbeddingTypes.ByValue && !extractedAttachmentPaths.ContainsKey(outlookAttachment.FileName))
+												if (profile.ExecutionManager.GetReplaceExtractedAttachments(emailAttachmentSet.Email.ReceivedTime) && emailAttachmentSet.EmbeddingType == EmailAttachmentSetO.EmbeddingTypes.NotEmbedded && !extractedAttachmentPaths.ContainsKey(outlookAttachment.FileName))
 												{
 													extractedAttachmentPaths.Add(outlookAttachment.FileName, processedItem.AttachmentPath);
 												}
 											}
 
-											errorOccured |= processedItem.ProcessStatus == ProcessedItem.ItemProcessStatus.ExecutionFailed;
+											errorOccured |= processedItem.ProcessStatus == ProcessedItem.ItemProcessStatus.Error;
 										}
 									}
 								}
@@ -611,7 +611,7 @@ namespace OAEProcessor
 									ProfileName = "",
 									ProfileId = Guid.Empty,
 									OriginalAttachmentName = emailAttachmentSet.Attachments[i].FileName,
-									ProcessStatus = foldersWithValidProfiles.Any(f => f.Equals(folderPath, StringComparison.CurrentCultureIgnoreCase)) ? ProcessedItem.ItemProcessStatus.NoValidProfile : ProcessedItem.ItemProcessStatus.Unknown
+									ProcessStatus = foldersWithValidProfiles.Any(f => f.Equals(folderPath, StringComparison.CurrentCultureIgnoreCase)) ? ProcessedItem.ItemProcessStatus.NoMatch : ProcessedItem.ItemProcessStatus.None
 								};
 
 								processedItem.CleanUpComObjects();
@@ -619,7 +619,7 @@ namespace OAEProcessor
 								_processedItems.Add(processedItem);
 								// The log is written to disk after each attachment, not once per
 								// mail.
-								_processedItems.Save(ProcessedItem.ItemProcessType.MailRelated);
+								_processedItems.Save(ProcessedItem.ItemProcessType.Regular);
 
 								_processedIDs.AddId(processedItem);
 							}
@@ -641,7 +641,7 @@ namespace OAEProcessor
 							// The new E-mail-ID replaces the old one in all processed items. Without it: Tracking of renamed attachments!
 							_mailRelatedProcessedItems.ForEach(p => p.Id = newEmailId);
 
-							_processedItems.Save(ProcessedItem.ItemProcessType.MailRelated);
+							_processedItems.Save(ProcessedItem.ItemProcessType.Regular);
 						}
 
 						processedProfiles.ForEach(p => p.ExecutionManager.ExecutePlaySound());
@@ -899,13 +899,13 @@ namespace OAEProcessor
 											{
 												attachmentSaved = true;
 
-												if (profile.ExecutionManager.GetReplaceExtractedAttachments(emailAttachmentSet.Email.ReceivedTime) && emailAttachmentSet.EmbeddingType == EmailAttachmentSetO.EmbeddingTypes.ByValue && !extractedAttachmentPaths.ContainsKey(rdoAttachment.FileName))
+												if (profile.ExecutionManager.GetReplaceExtractedAttachments(emailAttachmentSet.Email.ReceivedTime) && emailAttachmentSet.EmbeddingType == EmailAttachmentSetRDO.EmbeddingTypes.NotEmbedded && !extractedAttachmentPaths.ContainsKey(rdoAttachment.FileName))
 												{
 													extractedAttachmentPaths.Add(rdoAttachment.FileName, processedItem.AttachmentPath);
 												}
 											}
 
-											errorOccured |= processedItem.ProcessStatus == ProcessedItem.ItemProcessStatus.ExecutionFailed;
+											errorOccured |= processedItem.ProcessStatus == ProcessedItem.ItemProcessStatus.Error;
 											if (!errorOccured)
 											{
 												zipArchiveName = Path.GetFileNameWithoutExtension(processedItem.AttachmentPath);
@@ -919,7 +919,7 @@ namespace OAEProcessor
 										{
 											try
 											{
-												if (profile.ZipManager.ZIPArchiveNameToUse == ZipManager.ZIPArchiveNames.UseArchiveFilePath)
+												if (profile.ZipManager.ZIPArchiveNameToUse == ZipManager.ZIPArchiveNames.DynamicName)
 												{
 													processedItem = processedItem.ShallowCopy();
 													processedItem.EMailRDO = emailAttachmentSet.Email;
@@ -935,7 +935,7 @@ namespace OAEProcessor
 												// have been changed to each other, which confuses our algorithm (we are dealing with 2 dimensions: Attachments and zip entries.)
 												string zipArchiveNameToUse;
 
-												if (profile.ZipManager.ZIPArchiveNameToUse == ZipManager.ZIPArchiveNames.UseArchiveFilePath && !string.IsNullOrEmpty(zipArchiveName))
+												if (profile.ZipManager.ZIPArchiveNameToUse == ZipManager.ZIPArchiveNames.DynamicName && !string.IsNullOrEmpty(zipArchiveName))
 												{
 													zipArchiveNameToUse = zipArchiveName;
 												}
@@ -956,7 +956,7 @@ namespace OAEProcessor
 
 													attachmentSaved |= ProcessAttachment(processedProfiles, savedAttachments, processedItem);
 
-													errorOccured |= processedItem.ProcessStatus == ProcessedItem.ItemProcessStatus.ExecutionFailed;
+													errorOccured |= processedItem.ProcessStatus == ProcessedItem.ItemProcessStatus.Error;
 												}
 											}
 											finally
@@ -974,13 +974,13 @@ namespace OAEProcessor
 										{
 											attachmentSaved = true;
 
-											if (profile.ExecutionManager.GetReplaceExtractedAttachments(emailAttachmentSet.Email.ReceivedTime) && emailAttachmentSet.EmbeddingType == EmailAttachmentSetO.EmbeddingTypes.ByValue && !extractedAttachmentPaths.ContainsKey(rdoAttachment.FileName))
+											if (profile.ExecutionManager.GetReplaceExtractedAttachments(emailAttachmentSet.Email.ReceivedTime) && emailAttachmentSet.EmbeddingType == EmailAttachmentSetRDO.EmbeddingTypes.NotEmbedded && !extractedAttachmentPaths.ContainsKey(rdoAttachment.FileName))
 											{
 												extractedAttachmentPaths.Add(rdoAttachment.FileName, processedItem.AttachmentPath);
 											}
 										}
 
-										errorOccured |= processedItem.ProcessStatus == ProcessedItem.ItemProcessStatus.ExecutionFailed;
+										errorOccured |= processedItem.ProcessStatus == ProcessedItem.ItemProcessStatus.Error;
 									}
 								}
 							}
@@ -1006,13 +1006,13 @@ namespace OAEProcessor
 								ProfileName = "",
 								ProfileId = Guid.Empty,
 								OriginalAttachmentName = emailAttachmentSet.Attachments[i].FileName,
-								ProcessStatus = foldersWithValidProfiles.Any(f => f.Equals(folderPath, StringComparison.CurrentCultureIgnoreCase)) ? ProcessedItem.ItemProcessStatus.NoValidProfile : ProcessedItem.ItemProcessStatus.Unknown
+								ProcessStatus = foldersWithValidProfiles.Any(f => f.Equals(folderPath, StringComparison.CurrentCultureIgnoreCase)) ? ProcessedItem.ItemProcessStatus.NoMatch : ProcessedItem.ItemProcessStatus.None
 							};
 
 							processedItem.CleanUpComObjects();
 							processedItem.Tries++;
 							_processedItems.Add(processedItem);
-							_processedItems.Save(ProcessedItem.ItemProcessType.MailRelated);
+							_processedItems.Save(ProcessedItem.ItemProcessType.Regular);
 
 							_processedIDs.AddId(processedItem);
 						}
@@ -1032,7 +1032,7 @@ namespace OAEProcessor
 						// The new E-mail-ID replaces the old one in all processed items. Without it: Tracking of renamed attachments!
 						_mailRelatedProcessedItems.ForEach(p => p.Id = newEmailId);
 
-						_processedItems.Save(ProcessedItem.ItemProcessType.MailRelated);
+						_processedItems.Save(ProcessedItem.ItemProcessType.Regular);
 					}
 
 					processedProfiles.ForEach(p => p.ExecutionManager.ExecutePlaySound());
@@ -1084,7 +1084,7 @@ namespace OAEProcessor
 			// An item whose file already exists is neither logged here nor recorded in
 			// savedAttachments, so the caller's fallback loop later logs that attachment with an
 			// empty profile.
-			if (processedItem.ProcessStatus != ProcessedItem.ItemProcessStatus.AttachmentExists)
+			if (processedItem.ProcessStatus != ProcessedItem.ItemProcessStatus.NoMatch)
 			{
 				// Here we have the problem which outlook object is correct to add:
 				// Option 1) One Outlook attachment object per filer profile affirmation. This works with the email search method
@@ -1113,7 +1113,7 @@ namespace OAEProcessor
 				_mailRelatedProcessedItems.Add(processedItem);
 
 				_processedItems.Add(processedItem);
-				_processedItems.Save(ProcessedItem.ItemProcessType.MailRelated);
+				_processedItems.Save(ProcessedItem.ItemProcessType.Regular);
 
 				_processedIDs.AddId(processedItem);
 
@@ -1308,8 +1308,8 @@ namespace OAEProcessor
 			Profiles profilesProvider = Profiles.Load();
 
 			bool itemsSaved = false;
-			ProcessedItems processedItemsProvider = ProcessedItems.Load(true, ProcessedItem.ItemProcessType.MailRelated);
-			foreach (var processedItem in processedItemsProvider.Items.Where(p => !p.AttachmentReplaced && p.ProfileId != Guid.Empty && p.ProcessStatus == ProcessedItem.ItemProcessStatus.OK).ToList())
+			ProcessedItems processedItemsProvider = ProcessedItems.Load(true, ProcessedItem.ItemProcessType.Regular);
+			foreach (var processedItem in processedItemsProvider.Items.Where(p => !p.AttachmentReplaced && p.ProfileId != Guid.Empty && p.ProcessStatus == ProcessedItem.ItemProcessStatus.Success).ToList())
 			{
 				Profile profile = profilesProvider.List.FirstOrDefault(p => p.Id == processedItem.ProfileId &&
 					p.Active &&
@@ -1329,7 +1329,7 @@ namespace OAEProcessor
 
 			if (itemsSaved)
 			{
-				processedItemsProvider.Save(ProcessedItem.ItemProcessType.MailRelated);
+				processedItemsProvider.Save(ProcessedItem.ItemProcessType.Regular);
 			}
 		}
 
@@ -1355,7 +1355,7 @@ namespace OAEProcessor
 
 			try
 			{
-				using (Mutex mutex = new Mutex(false, @"Local\IxvidexSoftware.OutlookAttachmentExtractor.exe"))
+				using (NamedMutex mutex = new NamedMutex(false, @"Local\IxvidexSoftware.OutlookAttachmentExtractor.exe"))
 				{
 					if (mutex.WaitOne(1000, true))
 					{
@@ -1376,7 +1376,7 @@ namespace OAEProcessor
 					}
 				}
 
-				if ((DateTime.Now - _processorStarted).Seconds > Options.Instance.CheckInterval + 300)
+				if ((DateTime.Now - _processorStarted).TotalSeconds > Options.Instance.CheckInterval + 300)
 				{
 					Application.Exit();
 				}

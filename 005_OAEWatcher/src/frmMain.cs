@@ -234,7 +234,7 @@ namespace OAEWatcher
             {
                 if (Options.Instance.UseOwnOutlookInstance)
                 {
-                    _outlookApplication = (Microsoft.Office.Interop.Outlook.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("0006F03A-0000-0000-C000-000000000046")));
+                    _outlookApplication = new Microsoft.Office.Interop.Outlook.Application();
                 }
                 else
                 {
@@ -253,7 +253,7 @@ namespace OAEWatcher
             {
                 if (_outlookApplication == null)
                 {
-                    _outlookApplication = (Microsoft.Office.Interop.Outlook.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("0006F03A-0000-0000-C000-000000000046")));
+                    _outlookApplication = new Microsoft.Office.Interop.Outlook.Application();
                 }
 
                 // Lets the Redemption session work over the same MAPI session as the Outlook
@@ -684,7 +684,7 @@ namespace OAEWatcher
         {
             tmrMutex.Enabled = false;
 
-            using (var mutex = new Mutex(false, "Local\\IxvidexSoftware.OutlookAttachmentExtractor.exe"))
+            using (var mutex = new NamedMutex(false, "Local\\IxvidexSoftware.OutlookAttachmentExtractor.exe"))
             {
                 // If this process can acquire the mutex at once, no other process holds it. The
                 // watcher then shuts down.

@@ -33,8 +33,7 @@ namespace OutlookAttachmentExtractor {
             //Registrieren von redemption.dll bzw. redemption64.dll
 
             if (File.Exists(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Redemption.dll"))) {
-               // regsvr32 runs with /s to register silently; if neither DLL exists it runs with no
-               // arguments.
+               // regsvr32 runs with /s to register silently; if neither DLL exists it is not run.
                strPath = "/s \"" + Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Redemption.dll") + "\"";
             } else if (File.Exists(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Redemption64.dll"))) {
                strPath = "/s \"" + Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Redemption64.dll") + "\"";
@@ -51,8 +50,10 @@ namespace OutlookAttachmentExtractor {
                }
             };
 
-            ps.Start();
-            ps.WaitForExit();
+            if (strPath != "") {
+               ps.Start();
+               ps.WaitForExit();
+            }
             ps.Close();
 
             this.Profiles = new Profiles();
@@ -84,7 +85,7 @@ namespace OutlookAttachmentExtractor {
       }
 
       private static void ResetIPC() {
-         IPCInfo.CurrentProcess = IPCInfo.Processes.TPE1SE1;
+         IPCInfo.CurrentProcess = IPCInfo.Processes.None;
          IPCInfo.ShutDownProcesses = false;
       }
 
@@ -102,7 +103,7 @@ namespace OutlookAttachmentExtractor {
 
             isTerminated = true;
 
-            using (Mutex m = new Mutex(false, @"Local\IxvidexSoftware.OAEProcessor.exe")) {
+            using (NamedMutex m = new NamedMutex(false, @"Local\IxvidexSoftware.OAEProcessor.exe")) {
                try {
                   if (m.WaitOne(50, true) == false) {
                      isTerminated = false;
@@ -124,7 +125,7 @@ namespace OutlookAttachmentExtractor {
          try {
             // Getting the named mutex means no worker holds it, so a new OAEProcessor.exe is
             // started; held by a worker, nothing happens.
-            using (Mutex m = new Mutex(false, @"Local\IxvidexSoftware.OAEProcessor.exe")) {
+            using (NamedMutex m = new NamedMutex(false, @"Local\IxvidexSoftware.OAEProcessor.exe")) {
                if (m.WaitOne(50, true)) {
                   ProcessStartInfo procInfo = new ProcessStartInfo {
                      CreateNoWindow = false,

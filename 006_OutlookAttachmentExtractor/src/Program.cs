@@ -28,7 +28,7 @@ namespace OutlookAttachmentExtractor
       // Owning a named mutex keeps this to one running copy. The "Local\" prefix limits that to
       // the current session, so another user session can still start its own copy. When
       // mutexLocked is false, another instance already holds the mutex.
-      Mutex mutex = new Mutex(true, "Local\\IxvidexSoftware.OutlookAttachmentExtractor.exe", out mutexLocked);
+      NamedMutex mutex = new NamedMutex(true, "Local\\IxvidexSoftware.OutlookAttachmentExtractor.exe", out mutexLocked);
       if (!mutexLocked)
       {
         string language;
@@ -55,6 +55,11 @@ namespace OutlookAttachmentExtractor
           // This returns null when the Outlook ProgID isn't registered, which is how the check
           // below detects a missing Outlook.
           outlookObjectType = Type.GetTypeFromProgID("Outlook.Application");
+        }
+        catch (NotImplementedException)
+        {
+          // Without COM (Mono) the Outlook interop assembly the suite ships with stands for it.
+          outlookObjectType = typeof(Microsoft.Office.Interop.Outlook.Application);
         }
         catch (Exception exc)
         {

@@ -56,7 +56,7 @@ namespace OutlookAttachmentExtractor
             // so only one post-process runs at a time.
             if (IPCInfo.CurrentProcess == IPCInfo.Processes.None)
             {
-                IPCInfo.CurrentProcess = IPCInfo.Processes.PostProcess;
+                IPCInfo.CurrentProcess = IPCInfo.Processes.PostProcessor;
                 RunProcess();
                 tmrProgress.Enabled = true;
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.IO.Compression;
 using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
@@ -280,15 +281,15 @@ namespace OutlookAttachmentExtractor
                         return;
                     }
                     break;
-                case IPCInfo.Processes.Watch:
+                case IPCInfo.Processes.Processor:
                     lblStatusNextRun.Text = GlobalStrings.StatusPrüfeAufVerarbeiteNeueEmails;
                     _lastDisplayedStatusChanged = DateTime.Now;
                     return;
-                case IPCInfo.Processes.ExtractAttachments:
+                case IPCInfo.Processes.LinkEditor:
                     lblStatusNextRun.Text = GlobalStrings.StatusLinksBearbeiten;
                     _lastDisplayedStatusChanged = DateTime.Now;
                     return;
-                case IPCInfo.Processes.CatchUp:
+                case IPCInfo.Processes.PostProcessor:
                     lblStatusNextRun.Text = GlobalStrings.StatusEmailsWerdenNachträglichVerarbeitet;
                     _lastDisplayedStatusChanged = DateTime.Now;
                     return;
@@ -694,7 +695,7 @@ namespace OutlookAttachmentExtractor
                 frmOptions.ShowDialog();
                 // The target directory comes from the options as saved by the dialog. The old one
                 // was read before the dialog.
-                string newBaseDir = OAEShared.Options.Instance.AppDataBaseDirectoryType == OAEShared.AppData.BaseDirectoryTypes.Windows ? System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) : Options.Instance.CustomAppDataBaseDirectory;
+                string newBaseDir = OAEShared.Options.Instance.AppDataBaseDirectoryType == OAEShared.AppData.BaseDirectoryTypes.Standard ? System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) : Options.Instance.CustomAppDataBaseDirectory;
                 string provisionalAppDataDir = System.IO.Path.Combine(newBaseDir, AppData.AppNamePlusVersion);
 
                 if (!currentBaseDirectory.Equals(newBaseDir, System.StringComparison.CurrentCultureIgnoreCase))
@@ -1446,7 +1447,7 @@ namespace OutlookAttachmentExtractor
         {
             // Both link menu items share this handler. The sender decides whether the editor
             // restores or adjusts.
-            using (frmLinkEditor frmLinkEditor = new frmLinkEditor() { Task = sender == miRestoreAttachments ? LinkEditingInfo.Tasks.Restore : LinkEditingInfo.Tasks.Adjust })
+            using (frmLinkEditor frmLinkEditor = new frmLinkEditor() { Task = sender == miRestoreAttachments ? LinkEditingInfo.Tasks.RestoreAttachments : LinkEditingInfo.Tasks.AdjustPath })
                 frmLinkEditor.ShowDialog();
         }
 

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using OAEShared;
-using OAEShared.FileSizeFilter;
+using static OAEShared.FileSizeFilter;
 
 using static OAEShared.AppData;
 using static OAEShared.LinkDelegation;
@@ -92,10 +92,10 @@ namespace OutlookAttachmentExtractor
     private void SetupCbLinkDelegationTasks()
     {
       cbLinkDelegationTasks.Items.Clear();
-      _ = cbLinkDelegationTasks.Items.Add(new KeyValuePair<string, Tasks>(GlobalStrings.AuswahlmenüAnzeigen, Tasks.PopUpMenu));
-      _ = cbLinkDelegationTasks.Items.Add(new KeyValuePair<string, Tasks>(GlobalStrings.ExtrahierteDateiÖffnen, Tasks.File));
-      _ = cbLinkDelegationTasks.Items.Add(new KeyValuePair<string, Tasks>(GlobalStrings.ExtrahierteDateiMarkieren, Tasks.Mark));
-      _ = cbLinkDelegationTasks.Items.Add(new KeyValuePair<string, Tasks>(GlobalStrings.ExtrahierteDateiWiederherstellen, Tasks.MarkAndDll));
+      _ = cbLinkDelegationTasks.Items.Add(new KeyValuePair<string, Tasks>(GlobalStrings.AuswahlmenüAnzeigen, Tasks.Ask));
+      _ = cbLinkDelegationTasks.Items.Add(new KeyValuePair<string, Tasks>(GlobalStrings.ExtrahierteDateiÖffnen, Tasks.OpenFile));
+      _ = cbLinkDelegationTasks.Items.Add(new KeyValuePair<string, Tasks>(GlobalStrings.ExtrahierteDateiMarkieren, Tasks.ShowInExplorer));
+      _ = cbLinkDelegationTasks.Items.Add(new KeyValuePair<string, Tasks>(GlobalStrings.ExtrahierteDateiWiederherstellen, Tasks.RestoreAttachment));
       cbLinkDelegationTasks.DisplayMember = "Key";
       cbLinkDelegationTasks.ValueMember = "Value";
       cbLinkDelegationTasks.DataSource = cbLinkDelegationTasks.Items;
@@ -159,7 +159,7 @@ namespace OutlookAttachmentExtractor
 
       Instance.FileDateToUse = (chkUseReceiptDateAsFileDate.Checked) ?
                                 FileDates.ReceiptDate :
-                                FileDates.AttachmentCreationDate;
+                                FileDates.CurrentDate;
 
       Instance.FilterSizeType = (rbtnActualSize.Checked) ? SizeTypes.ActualSize : SizeTypes.DisplayedSize;
 

@@ -102,7 +102,7 @@ namespace OAEShared.LinkFiles
                 // attaches only to one that is already running.
                 if (Options.Instance.UseOwnOutlookInstance)
                 {
-                    outlookApplication = (Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("0006F03A-0000-0000-C000-000000000046")));
+                    outlookApplication = new Microsoft.Office.Interop.Outlook.Application();
                 }
                 else
                 {

@@ -123,7 +123,7 @@ namespace OAEShared.LinkFiles
         {
             List<string> folderPaths = new List<string>();
             // With Some, this list is the saved Folders list itself, not a copy.
-            if (_editingInfo.FolderSource.Source == FolderSource.Sources.Some)
+            if (_editingInfo.FolderSource.Source == FolderSource.Sources.someFolders)
             {
                 folderPaths = _editingInfo.FolderSource.Folders;
             }

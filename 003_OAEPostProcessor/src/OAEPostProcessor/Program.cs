@@ -19,7 +19,7 @@ internal static class Program
 
         // Owning the named mutex keeps this tool to one instance per session; createdNew is false
         // when another instance already holds it.
-        var mutex = new Mutex(true, "Local\\IxvidexSoftware.OAEPostProcessor.exe", out bool createdNew);
+        var mutex = new NamedMutex(true, "Local\\IxvidexSoftware.OAEPostProcessor.exe", out bool createdNew);
 
         if (!createdNew)
         {

@@ -18,6 +18,7 @@ namespace OAEPostProcessor
         private OAEShared.ProfileStatusses _profileStatusses;
         private OAEShared.PeriodInfo _periodInfo;
         private ProcessedItems _processedItems;
+        private List<ProcessedItem> _mailRelatedProcessedItems;
         /// <summary>
         /// Holds the folder paths for each profile id. It is filled for every profile before any
         /// folder is processed, so GetValidProfiles can index it without a missing key.
@@ -48,7 +49,7 @@ namespace OAEPostProcessor
         public frmMain()
         {
             _profiles = new List<OAEShared.Profile>();
-            _processedItems = ProcessedItems.Load(true, ProcessedItem.ItemProcessType.Outlook);
+            _processedItems = ProcessedItems.Load(true, ProcessedItem.ItemProcessType.Subsequent);
             _mailRelatedProcessedItems = new List<ProcessedItem>();
             _profilePaths = new System.Collections.Generic.Dictionary<Guid, List<string>>();
             // One timestamp shared by every item recorded in this run.
@@ -91,7 +92,7 @@ namespace OAEPostProcessor
 
             // Processed items are saved only here, after all folders. A cancel still reaches this
             // save because the loops return instead of exiting.
-            _processedItems.Save(ProcessedItem.ItemProcessType.Outlook);
+            _processedItems.Save(ProcessedItem.ItemProcessType.Subsequent);
 
             IPCInfo.PostProcessingFinished = true;
             OutlookHelper.Collect();
@@ -115,8 +116,7 @@ namespace OAEPostProcessor
                 {
                     if ((OAEShared.Options.Instance.UseOwnOutlookInstance))
                     {
-                        outlookApplication = (Microsoft.Office.Interop.Outlook.Application)Activator
-                            .CreateInstance(Marshal.GetTypeFromCLSID(new Guid("0006F03A-0000-0000-C000-000000000046")));
+                        outlookApplication = new Microsoft.Office.Interop.Outlook.Application();
                     }
                     else
                     {
@@ -140,8 +140,7 @@ namespace OAEPostProcessor
                 {
                     try
                     {
-                        outlookApplication = (Microsoft.Office.Interop.Outlook.Application)Activator
-                            .CreateInstance(Marshal.GetTypeFromCLSID(new Guid("0006F03A-0000-0000-C000-000000000046")));
+                        outlookApplication = new Microsoft.Office.Interop.Outlook.Application();
                     }
                     catch (Exception e)
                     {
@@ -374,7 +373,7 @@ namespace OAEPostProcessor
                             // profiles yields two records.
                             var dummyItem = new ProcessedItem()
                             {
-                                ProcessType = ProcessedItem.ItemProcessType.Outlook,
+                                ProcessType = ProcessedItem.ItemProcessType.Subsequent,
                                 SenderAddress = OAEShared.MailWrapper.GetSenderSMTPAddress(attachmentSet.Email),
                                 Id = outlookMailItem.EntryID,
                                 ReceivedDate = OAEShared.MailWrapper.GetReceivedTime(outlookMailItem),
@@ -416,7 +415,7 @@ namespace OAEPostProcessor
                                     }
                                     // Once any item of this mail fails, this stays true for the
                                     // rest of the mail.
-                                    cancelExecution = cancelExecution || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Failed);
+                                    cancelExecution = cancelExecution || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
                                     if (!cancelExecution)
                                     {
                                         // The name is taken only while nothing has failed;
@@ -434,7 +433,7 @@ namespace OAEPostProcessor
                                     // archive could be opened.
                                     try
                                     {
-                                        if (profile.ZipManager.ZIPArchiveNameToUse == OAEShared.ZipManager.ZIPArchiveNames.MailZip)
+                                        if (profile.ZipManager.ZIPArchiveNameToUse == OAEShared.ZipManager.ZIPArchiveNames.DynamicName)
                                         {
                                             // The copy keeps the stored archive's record
                                             // unchanged. Mail and attachment are set again because
@@ -456,7 +455,7 @@ namespace OAEPostProcessor
                                         // name. Otherwise the attachment name without its
                                         // extension is used: "data.zip" gives "data".
                                         string zipArchiveEntryName = 
-                                            (profile.ZipManager.ZIPArchiveNameToUse == OAEShared.ZipManager.ZIPArchiveNames.MailZip
+                                            (profile.ZipManager.ZIPArchiveNameToUse == OAEShared.ZipManager.ZIPArchiveNames.DynamicName
                                             && !string.IsNullOrEmpty(zipArchiveName))
                                             ? zipArchiveName
                                             : System.IO.Path.GetFileNameWithoutExtension(osAttachment.FileName);
@@ -477,7 +476,7 @@ namespace OAEPostProcessor
 
                                             // "|=" keeps the flag true once any entry was saved.
                                             savedAnAttachment |= ProcessAttachment(dummyItem, executionList, savedAttachments);
-                                            cancelExecution = cancelExecution || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Failed);
+                                            cancelExecution = cancelExecution || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
                                         }
                                     }
                                     finally
@@ -499,7 +498,7 @@ namespace OAEPostProcessor
                                         replaceAttachments.Add(osAttachment.FileName, dummyItem.AttachmentPath);
                                     }
                                 }
-                                cancelExecution = cancelExecution || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Failed);
+                                cancelExecution = cancelExecution || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
                             }
                         }
                         // Advances once per attachment, however many profiles handled it. The
@@ -530,7 +529,7 @@ namespace OAEPostProcessor
                                 ProfileName = "",
                                 ProfileId = Guid.Empty,
                                 OriginalAttachmentName = set.Attachments[i].FileName,
-                                ProcessStatus = ProcessedItem.ItemProcessStatus.Skipped
+                                ProcessStatus = ProcessedItem.ItemProcessStatus.NoMatch
                             };
 
                             item.CleanUpComObjects();
@@ -616,7 +615,7 @@ namespace OAEPostProcessor
 
                 // Skipped items are not recorded here; the caller's second pass records
                 // attachments that no profile recorded.
-                if (processedItem.ProcessStatus != ProcessedItem.ItemProcessStatus.Skipped)
+                if (processedItem.ProcessStatus != ProcessedItem.ItemProcessStatus.NoMatch)
                 {
                     object attachment;
                     if (processedItem.Attachment != null)
@@ -669,8 +668,7 @@ namespace OAEPostProcessor
                 {
                     if ((OAEShared.Options.Instance.UseOwnOutlookInstance))
                     {
-                        outlookApplication = (Microsoft.Office.Interop.Outlook.Application)Activator
-                            .CreateInstance(Marshal.GetTypeFromCLSID(new Guid("0006F03A-0000-0000-C000-000000000046")));
+                        outlookApplication = new Microsoft.Office.Interop.Outlook.Application();
                     }
                     else
                     {
@@ -690,8 +688,7 @@ namespace OAEPostProcessor
                 {
                     try
                     {
-                        outlookApplication = (Microsoft.Office.Interop.Outlook.Application)Activator
-                            .CreateInstance(Marshal.GetTypeFromCLSID(new Guid("0006F03A-0000-0000-C000-000000000046")));
+                        outlookApplication = new Microsoft.Office.Interop.Outlook.Application();
                     }
                     catch (Exception e)
                     {
@@ -910,7 +907,7 @@ namespace OAEPostProcessor
                         {
                             var dummyItem = new ProcessedItem()
                             {
-                                ProcessType = ProcessedItem.ItemProcessType.Outlook,
+                                ProcessType = ProcessedItem.ItemProcessType.Subsequent,
                                 SenderAddress = OAEShared.MailWrapper.GetSenderSMTPAddress(attachmentSet.Email),
                                 Id = email.EntryID,
                                 ReceivedDate = OAEShared.MailWrapper.GetReceivedTime(email),
@@ -945,7 +942,7 @@ namespace OAEPostProcessor
                                             replaceAttachments.Add(rdoAttachment.FileName, dummyItem.AttachmentPath);
                                         }
                                     }
-                                    cancelProcessing = cancelProcessing || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Failed);
+                                    cancelProcessing = cancelProcessing || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
                                     if (!cancelProcessing)
                                     {
                                         zipArchiveName = System.IO.Path.GetFileNameWithoutExtension(dummyItem.AttachmentPath);
@@ -956,7 +953,7 @@ namespace OAEPostProcessor
                                     // archive could be opened.
                                     try
                                     {
-                                        if (profile.ZipManager.ZIPArchiveNameToUse == OAEShared.ZipManager.ZIPArchiveNames.MailZip)
+                                        if (profile.ZipManager.ZIPArchiveNameToUse == OAEShared.ZipManager.ZIPArchiveNames.DynamicName)
                                         {
                                             dummyItem = dummyItem.ShallowCopy();
                                             dummyItem.EMailRDO = attachmentSet.Email;
@@ -969,7 +966,7 @@ namespace OAEPostProcessor
                                         }
 
                                         string zipArchiveEntryName =
-                                            (profile.ZipManager.ZIPArchiveNameToUse == OAEShared.ZipManager.ZIPArchiveNames.MailZip
+                                            (profile.ZipManager.ZIPArchiveNameToUse == OAEShared.ZipManager.ZIPArchiveNames.DynamicName
                                             && !string.IsNullOrEmpty(zipArchiveName))
                                             ? zipArchiveName
                                             : System.IO.Path.GetFileNameWithoutExtension(rdoAttachment.FileName);
@@ -985,7 +982,7 @@ namespace OAEPostProcessor
 
 
                                             savedAnAttachment |= ProcessAttachment(dummyItem, executionList, savedAttachments);
-                                            cancelProcessing = cancelProcessing || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Failed);
+                                            cancelProcessing = cancelProcessing || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
                                         }
                                     }
                                     finally
@@ -1006,7 +1003,7 @@ namespace OAEPostProcessor
                                         replaceAttachments.Add(rdoAttachment.FileName, dummyItem.AttachmentPath);
                                     }
                                 }
-                                cancelProcessing = cancelProcessing || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Failed);
+                                cancelProcessing = cancelProcessing || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
                             }
                         }
                         _progressValue++;
@@ -1030,7 +1027,7 @@ namespace OAEPostProcessor
                                 ProfileName = "",
                                 ProfileId = Guid.Empty,
                                 OriginalAttachmentName = set.Attachments[i].FileName,
-                                ProcessStatus = ProcessedItem.ItemProcessStatus.Skipped
+                                ProcessStatus = ProcessedItem.ItemProcessStatus.NoMatch
                             };
 
                             item.CleanUpComObjects();
@@ -1204,7 +1201,7 @@ namespace OAEPostProcessor
             tmrMutex.Enabled = false;
             try
             {
-                using (var mutex = new System.Threading.Mutex(false, @"Local\IxvidexSoftware.OutlookAttachmentExtractor.exe"))
+                using (var mutex = new NamedMutex(false, @"Local\IxvidexSoftware.OutlookAttachmentExtractor.exe"))
                 {
                     // Getting the mutex within a second means no other process holds it, which is
                     // taken as the main app having exited.

@@ -30,8 +30,8 @@ namespace OutlookAttachmentExtractor.Classes
         {           
             if(new Serializer(AppData.GetAppDataPath(cFileName)).Load(out HiddenLogEntries hle))
             {
-                var logGuids = ProcessedItems.Load(false, ProcessedItem.ItemProcessType.REGULARLY).Items
-                    .Union(ProcessedItems.Load(false, ProcessedItem.ItemProcessType.SUBSEQUENTLY).Items)
+                var logGuids = ProcessedItems.Load(false, ProcessedItem.ItemProcessType.Regular).Items
+                    .Union(ProcessedItems.Load(false, ProcessedItem.ItemProcessType.Subsequent).Items)
                     .Select(p => p.LogId);
 
                 var cUnion = new HashSet<Guid>(logGuids);

@@ -72,11 +72,9 @@ namespace OutlookAttachmentExtractor.Classes
 
         private void _tmrUpdate_Tick(object sender, EventArgs e)
         {
-            // Only the instance running inside Outlook polls.
-            if (IPCInfo.CurrentProcess == Processes.Outlook)            
-            {                
-                CheckForUpdate();                
-            }
+            // Polls in every state, so the lists also refresh after a processor's last save of a
+            // run; CheckForUpdate reloads only when a new log time stamp was published.
+            CheckForUpdate();
         }
         
         public void CheckForUpdate()
@@ -134,10 +132,10 @@ namespace OutlookAttachmentExtractor.Classes
         public void ComputeLastExtractionData()
         {
             string lastExtractionDate = "-";
-            var items = ProcessedItems.Load(true, ProcessedItem.ItemProcessType.REGULARLY).Items
-                .Union(ProcessedItems.Load(true, ProcessedItem.ItemProcessType.SUBSEQUENTLY).Items)
-                .Where(i => i.ProcessStatus == ProcessedItem.ItemProcessStatus.SUCCEEDED
-                    || i.ProcessStatus == ProcessedItem.ItemProcessStatus.SUCCEEDED_BUT_NOT_OVERWRITTEN)
+            var items = ProcessedItems.Load(true, ProcessedItem.ItemProcessType.Regular).Items
+                .Union(ProcessedItems.Load(true, ProcessedItem.ItemProcessType.Subsequent).Items)
+                .Where(i => i.ProcessStatus == ProcessedItem.ItemProcessStatus.Success
+                    || i.ProcessStatus == ProcessedItem.ItemProcessStatus.NotOverwritten)
                 .OrderByDescending(i => i.ProcessedDate)
                 .ToList();
             if (items.Any())
@@ -161,7 +159,7 @@ namespace OutlookAttachmentExtractor.Classes
     {
         public LogSuccessItems()
         {
-            ProcessStatus = ProcessedItem.ItemProcessStatus.SUCCEEDED;
+            ProcessStatus = ProcessedItem.ItemProcessStatus.Success;
         }
 
         public string GetCountFormatted()
@@ -174,7 +172,7 @@ namespace OutlookAttachmentExtractor.Classes
     {
         public LogFailedItems()
         {
-            ProcessStatus = ProcessedItem.ItemProcessStatus.FAILED;
+            ProcessStatus = ProcessedItem.ItemProcessStatus.Error;
         }
 
         public string GetCountFormatted()
@@ -187,7 +185,7 @@ namespace OutlookAttachmentExtractor.Classes
     {
         public LogNoMatchItems()
         {
-            ProcessStatus = ProcessedItem.ItemProcessStatus.NO_MATCH;
+            ProcessStatus = ProcessedItem.ItemProcessStatus.NoMatch;
         }
 
         public string GetCountFormatted()
@@ -200,7 +198,7 @@ namespace OutlookAttachmentExtractor.Classes
     {
         public LogNotOverwrittenItems()
         {
-            ProcessStatus = ProcessedItem.ItemProcessStatus.SUCCEEDED_BUT_NOT_OVERWRITTEN;
+            ProcessStatus = ProcessedItem.ItemProcessStatus.NotOverwritten;
         }
 
         public string GetCountFormatted()

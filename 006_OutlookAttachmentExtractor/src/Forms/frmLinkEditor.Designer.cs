@@ -261,7 +261,7 @@ namespace OutlookAttachmentExtractor.Forms {
       // vwFilterFileSize
       // 
       resources.ApplyResources(this.vwFilterFileSize, "vwFilterFileSize");
-      fileSizeFilter1.Operator = OAEShared.FileSizeFilter.ComparisonOperators.greaterThan;
+      fileSizeFilter1.Operator = OAEShared.FileSizeFilter.ComparisonOperators.GreaterThan;
       fileSizeValue1.Unit = OAEShared.FileSizeValue.Units.B;
       fileSizeValue1.Value = 0;
       fileSizeFilter1.Value1 = fileSizeValue1;

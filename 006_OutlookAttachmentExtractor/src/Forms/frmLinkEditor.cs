@@ -61,8 +61,8 @@ namespace OutlookAttachmentExtractor.Forms
       this.dtpFrom.Value                        =  DateTime.Now;
       this.dtpTo.Value                          =  DateTime.Now;
 
-      this.rbtnRestore.Checked                  =  this.Task == LinkEditingInfo.Tasks.restoreLinks;
-      this.rbtnAdjustPath.Checked               =  this.Task == LinkEditingInfo.Tasks.adjustPath;
+      this.rbtnRestore.Checked                  =  this.Task == LinkEditingInfo.Tasks.RestoreAttachments;
+      this.rbtnAdjustPath.Checked               =  this.Task == LinkEditingInfo.Tasks.AdjustPath;
       this.tbOldPathPart.Text                   =  leInfo.OldPathPart;
       this.tbNewPathPart.Text                   =  leInfo.NewPathPart;
       this.chkAdjustPathOnlyIfFileExists.Checked=  leInfo.AdjustPathOnlyIfFileExists;
@@ -90,7 +90,7 @@ namespace OutlookAttachmentExtractor.Forms
       // prompt.
       lei.Save();
 
-      if (lei.Task == LinkEditingInfo.Tasks.adjustPath)
+      if (lei.Task == LinkEditingInfo.Tasks.AdjustPath)
       {
         // The parts are accepted when both end in the same separator or neither ends in one.
         // Example: "C:\Old\" with "D:\New\" passes, "C:\Old\" with "D:\New" does not.
@@ -178,7 +178,7 @@ namespace OutlookAttachmentExtractor.Forms
             DateFrom     = this.dtpFrom.Value,
             DateTo       = this.dtpTo.Value
           },
-          Task                = this.rbtnRestore.Checked ? LinkEditingInfo.Tasks.restoreLinks : LinkEditingInfo.Tasks.adjustPath,
+          Task                = this.rbtnRestore.Checked ? LinkEditingInfo.Tasks.RestoreAttachments : LinkEditingInfo.Tasks.AdjustPath,
           OldPathPart         = this.tbOldPathPart.Text,
           NewPathPart         = this.tbNewPathPart.Text,
           AdjustPathOnlyIfFileExists = this.chkAdjustPathOnlyIfFileExists.Checked
