@@ -112,6 +112,8 @@ namespace OAEShared
             {
                 if (this.PlaySound && !string.IsNullOrWhiteSpace(this.SoundFilename) && File.Exists(this.SoundFilename))
                 {
+                    // Without a sound card Mono's PlaySync never returns (its silent device takes no data).
+                    if (Type.GetType("Mono.Runtime") != null && !Directory.Exists("/dev/snd")) throw new PlatformNotSupportedException("No sound device.");
                     SoundPlayer soundPlayer = new SoundPlayer(this.SoundFilename);
                     soundPlayer.PlaySync();
                 }

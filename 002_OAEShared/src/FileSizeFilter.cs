@@ -17,10 +17,17 @@ namespace OAEShared
         public FileSizeValue Value2 { get; set; } = new FileSizeValue();
 
         /// <summary>
-        /// The CSV columns (ColumnInfo.ProfileProperties) hold no size filter, so nothing is added.
+        /// Adds the operator, values and units that differ from a fresh instance; enums as numbers.
         /// </summary>
         public void AddValuesForCSVExport(Dictionary<ColumnInfo.ProfileProperties, string> dictValues)
         {
+            var defaults = new FileSizeFilter();
+
+            if (!Operator.Equals(defaults.Operator)) dictValues.Add(ColumnInfo.ProfileProperties.FilterFileSizeOperator, ((int)Operator).ToString());
+            if (!Value1.Value.Equals(defaults.Value1.Value)) dictValues.Add(ColumnInfo.ProfileProperties.FilterFileSizeValue1, Value1.Value.ToString());
+            if (!Value1.Unit.Equals(defaults.Value1.Unit)) dictValues.Add(ColumnInfo.ProfileProperties.FilterFileSizeUnit1, ((int)Value1.Unit).ToString());
+            if (!Value2.Value.Equals(defaults.Value2.Value)) dictValues.Add(ColumnInfo.ProfileProperties.FilterFileSizeValue2, Value2.Value.ToString());
+            if (!Value2.Unit.Equals(defaults.Value2.Unit)) dictValues.Add(ColumnInfo.ProfileProperties.FilterFileSizeUnit2, ((int)Value2.Unit).ToString());
         }
 
         public enum ComparisonOperators

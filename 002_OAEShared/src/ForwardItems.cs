@@ -21,11 +21,20 @@ namespace OAEShared
         }
 
         /// <summary>
-        /// The CSV columns (ColumnInfo.ProfileProperties) hold no forwarding settings, so nothing is
-        /// added.
+        /// Adds Active if it is not the default, and each item field that some item has filled in,
+        /// as one value per item joined with "|" (which no address or file name holds).
         /// </summary>
         public void AddValuesForCSVExport(Dictionary<ColumnInfo.ProfileProperties, string> dictValues)
         {
+            if (!Active.Equals(new ForwardItems().Active)) dictValues.Add(ColumnInfo.ProfileProperties.ForwardingActive, Importer.GetBoolAsString(Active));
+            AddJoinedValues(dictValues, ColumnInfo.ProfileProperties.ForwardingRecipients, i => i.Recipients);
+            AddJoinedValues(dictValues, ColumnInfo.ProfileProperties.ForwardingFilterForFilename, i => i.FilterForFilename);
+            AddJoinedValues(dictValues, ColumnInfo.ProfileProperties.ForwardingFilterForFilenameDNC, i => i.FilterForFilenameDNC);
+        }
+
+        private void AddJoinedValues(Dictionary<ColumnInfo.ProfileProperties, string> dictValues, ColumnInfo.ProfileProperties property, Func<ForwardItem, string> getValue)
+        {
+            if (Items.Any(i => !string.IsNullOrEmpty(getValue(i)))) dictValues.Add(property, string.Join("|", Items.Select(getValue)));
         }
     }
 

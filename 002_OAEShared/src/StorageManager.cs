@@ -118,7 +118,10 @@ namespace OAEShared
                     ext = (Options.Instance.ReplaceNonAlphaNumericsInProperties ? "." : "") + MailWrapper.GetPropertyWithoutSpecialCharacters(ext);
                 }
 
-                mailWrapper.FileName = filenameWithoutExt + ext;
+                // Split like a real attachment (MailWrapper ctor): the extension is appended after
+                // the filename template, so it must not be part of <FileName>.
+                mailWrapper.FileName = filenameWithoutExt;
+                if (!string.IsNullOrWhiteSpace(ext)) mailWrapper.FileExtension = ext;
             }
 
             if (!string.IsNullOrWhiteSpace(previewSubject))

@@ -183,7 +183,6 @@ namespace OutlookAttachmentExtractor
             resources.ApplyResources(lblInfo, "lblInfo");
             lblInfo.Name = "lblInfo";
 
-            tmrWait.Enabled = true;
             tmrWait.Tick += tmrWait_Tick;
 
             resources.ApplyResources(this, "$this");

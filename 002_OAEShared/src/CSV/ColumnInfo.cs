@@ -60,7 +60,16 @@ namespace OAEShared
             ZipFilterForFilenameDNC,
             ZipEvaluateLeadingAndTrailingSpaces,
             ZipStoreZipArchive,
-            ZIPArchiveNameToUse
+            ZIPArchiveNameToUse,
+            ForwardingActive,
+            ForwardingRecipients,
+            ForwardingFilterForFilename,
+            ForwardingFilterForFilenameDNC,
+            FilterFileSizeOperator,
+            FilterFileSizeValue1,
+            FilterFileSizeUnit1,
+            FilterFileSizeValue2,
+            FilterFileSizeUnit2
         }
 
         public ProfileProperties Property { get; set; }

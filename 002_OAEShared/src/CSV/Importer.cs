@@ -166,7 +166,28 @@ namespace OAEShared
                 case ColumnInfo.ProfileProperties.ZipEvaluateLeadingAndTrailingSpaces: z.EvaluateLeadingAndTrailingSpaces = GetBoolFromString(value); break;
                 case ColumnInfo.ProfileProperties.ZipStoreZipArchive: z.StoreZipArchive = GetBoolFromString(value); break;
                 case ColumnInfo.ProfileProperties.ZIPArchiveNameToUse: z.ZIPArchiveNameToUse = (ZipManager.ZIPArchiveNames)int.Parse(value); break;
+
+                case ColumnInfo.ProfileProperties.ForwardingActive: e.ForwardItems.Active = GetBoolFromString(value); break;
+                case ColumnInfo.ProfileProperties.ForwardingRecipients: SetForwardItemValues(e.ForwardItems, value, (i, v) => i.Recipients = v); break;
+                case ColumnInfo.ProfileProperties.ForwardingFilterForFilename: SetForwardItemValues(e.ForwardItems, value, (i, v) => i.FilterForFilename = v); break;
+                case ColumnInfo.ProfileProperties.ForwardingFilterForFilenameDNC: SetForwardItemValues(e.ForwardItems, value, (i, v) => i.FilterForFilenameDNC = v); break;
+
+                case ColumnInfo.ProfileProperties.FilterFileSizeOperator: f.FileSize.Operator = (FileSizeFilter.ComparisonOperators)int.Parse(value); break;
+                case ColumnInfo.ProfileProperties.FilterFileSizeValue1: f.FileSize.Value1.Value = int.Parse(value); break;
+                case ColumnInfo.ProfileProperties.FilterFileSizeUnit1: f.FileSize.Value1.Unit = (FileSizeValue.Units)int.Parse(value); break;
+                case ColumnInfo.ProfileProperties.FilterFileSizeValue2: f.FileSize.Value2.Value = int.Parse(value); break;
+                case ColumnInfo.ProfileProperties.FilterFileSizeUnit2: f.FileSize.Value2.Unit = (FileSizeValue.Units)int.Parse(value); break;
             }
+        }
+
+        /// <summary>
+        /// Sets the field of one item per "|"-separated value, adding items as needed.
+        /// </summary>
+        private static void SetForwardItemValues(ForwardItems forwardItems, string value, Action<ForwardItem, string> setValue)
+        {
+            string[] values = value.Split('|');
+            while (forwardItems.Items.Count < values.Length) forwardItems.Add(new ForwardItem());
+            for (int i = 0; i < values.Length; i++) setValue(forwardItems.Items[i], values[i]);
         }
     }
 }

@@ -639,9 +639,9 @@ namespace OAEPostProcessor
                             executionList.Add(processedItem.Profile);
                         }
                         // Without a period limit, the unlimited constants are recorded as the
-                        // caught-up range.
+                        // caught-up range. The chosen last day is recorded, not the day after it.
                         var periodFrom = _periodInfo.LimitPeriod ? _periodInfo.DateFrom : OAEShared.ProfileStatus.cUnlimitedCaughtUpFrom;
-                        var periodTo = _periodInfo.LimitPeriod ? _periodInfo.DateTo : OAEShared.ProfileStatus.cUnlimitedCaughtUpTo;
+                        var periodTo = _periodInfo.LimitPeriod ? _periodInfo.DateTo.AddDays(-1) : OAEShared.ProfileStatus.cUnlimitedCaughtUpTo;
                         _profileStatusses.AddOrUpdateSubsequentlyProcessed(
                             processedItem.Profile.Id, periodFrom, periodTo
                             );

@@ -136,7 +136,9 @@ namespace OutlookAttachmentExtractor.Forms
             this.tpgGeneral.Controls.Add(this.tbName);
             this.tpgGeneral.Controls.Add(this.lblComment);
             this.tpgGeneral.Controls.Add(this.tbComment);
+            this.tpgGeneral.Location = new Point(4, 22);
             this.tpgGeneral.Name = "tpgGeneral";
+            this.tpgGeneral.Size = new Size(608, 410);
             this.tpgGeneral.UseVisualStyleBackColor = true;
             resources.ApplyResources(this.lblName, "lblName");
             this.lblName.AutoSize = true;
@@ -164,7 +166,9 @@ namespace OutlookAttachmentExtractor.Forms
             this.tpgFolders.Controls.Add(this.lblFolders);
             this.tpgFolders.Controls.Add(this.tvFolders);
             this.tpgFolders.Controls.Add(this.chkIncludingSubFolders);
+            this.tpgFolders.Location = new Point(4, 22);
             this.tpgFolders.Name = "tpgFolders";
+            this.tpgFolders.Size = new Size(608, 410);
             this.tpgFolders.UseVisualStyleBackColor = true;
             resources.ApplyResources(this.lblFolders, "lblFolders");
             this.lblFolders.AutoSize = true;
@@ -197,7 +201,9 @@ namespace OutlookAttachmentExtractor.Forms
             this.tpgFilter.Controls.Add(this.vwFilterFileSize);
             this.tpgFilter.Controls.Add(this.chkEvaluateLeadingAndTrailingSpaces);
             this.tpgFilter.Controls.Add(this.lblFilterHint);
+            this.tpgFilter.Location = new Point(4, 22);
             this.tpgFilter.Name = "tpgFilter";
+            this.tpgFilter.Size = new Size(608, 410);
             this.tpgFilter.UseVisualStyleBackColor = true;
             resources.ApplyResources(this.vwFilterSenderName, "vwFilterSenderName");
             this.vwFilterSenderName.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
@@ -289,7 +295,9 @@ namespace OutlookAttachmentExtractor.Forms
             this.tpgStorage.Controls.Add(this.chkSaveAllAttachments);
             this.tpgStorage.Controls.Add(this.chkPreserveLastModifiedDate);
             this.tpgStorage.Controls.Add(this.chkPreserveLastAccessedDate);
+            this.tpgStorage.Location = new Point(4, 22);
             this.tpgStorage.Name = "tpgStorage";
+            this.tpgStorage.Size = new Size(608, 410);
             this.tpgStorage.UseVisualStyleBackColor = true;
             resources.ApplyResources(this.lblFixedPath, "lblFixedPath");
             this.lblFixedPath.AutoSize = true;
@@ -397,7 +405,9 @@ namespace OutlookAttachmentExtractor.Forms
             this.tpgExecution.Controls.Add(this.chkPlaySound);
             this.tpgExecution.Controls.Add(this.tbSoundFilename);
             this.tpgExecution.Controls.Add(this.btnSelectSound);
+            this.tpgExecution.Location = new Point(4, 22);
             this.tpgExecution.Name = "tpgExecution";
+            this.tpgExecution.Size = new Size(608, 410);
             this.tpgExecution.UseVisualStyleBackColor = true;
             resources.ApplyResources(this.lblReadState, "lblReadState");
             this.lblReadState.AutoSize = true;
@@ -502,7 +512,9 @@ namespace OutlookAttachmentExtractor.Forms
             this.tpgZip.Controls.Add(this.rbtnDynamicName);
             this.tpgZip.Controls.Add(this.chkIncludeNameOfZIPArchive);
             this.tpgZip.Controls.Add(this.chkExtractFilesToSubFolder);
+            this.tpgZip.Location = new Point(4, 22);
             this.tpgZip.Name = "tpgZip";
+            this.tpgZip.Size = new Size(608, 410);
             this.tpgZip.UseVisualStyleBackColor = true;
             resources.ApplyResources(this.chkUnpackZipArchives, "chkUnpackZipArchives");
             this.chkUnpackZipArchives.AutoSize = true;

@@ -37,7 +37,7 @@ namespace OutlookAttachmentExtractor.UserControls
             // 
             // tlpMain
             // 
-            this.tlpMain.ColumnCount = 7;
+            this.tlpMain.ColumnCount = 8;
             this.tlpMain.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 130F));
             this.tlpMain.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 130F));
             this.tlpMain.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 80F));
@@ -45,6 +45,7 @@ namespace OutlookAttachmentExtractor.UserControls
             this.tlpMain.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
             this.tlpMain.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 80F));
             this.tlpMain.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 55F));
+            this.tlpMain.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
             this.tlpMain.Controls.Add(this.lblCaption, 0, 0);
             this.tlpMain.Controls.Add(this.cboOperator, 1, 0);
             this.tlpMain.Controls.Add(this.nudValue1, 2, 0);

@@ -1,0 +1,94 @@
+using OAEShared;
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+namespace OAE.Tests
+{
+    /// <summary>
+    /// Catch-up runs of OAEPostProcessor.exe, started as the main window starts it: the settings
+    /// in CatchUpSettings.json, the exe run as a process with this test's environment.
+    /// </summary>
+    public class CatchUpTests
+    {
+        private static readonly byte[] Data = { 1, 2, 3 };
+
+        /// <summary>A mailbox with one profile on Mailbox\Inbox and its subfolders saving into root/out.</summary>
+        private static (string Root, string Output, Profile Profile) Setup(string options)
+        {
+            var root = TestMailbox.Create();
+            var output = Path.Combine(root, "out");
+            File.WriteAllText(AppData.GetAppDataPath("Options.json"), options);
+            var profiles = new Profiles();
+            var profile = profiles.Add();
+            profile.Name = "Catch-up";
+            profile.FolderManager.CheckedFoldersList.Add(@"\\Mailbox\Inbox");
+            profile.FolderManager.IncludingSubFolders = true;
+            profile.StorageManager.FixedPath = output;
+            profiles.Save();
+            IPCInfo.CancelPostProcessing = false;
+            IPCInfo.PostProcessingFinished = false;
+            IPCInfo.PostProcessCurrentCount = 0;
+            return (root, output, profile);
+        }
+
+        private static Process Start() =>
+            Process.Start(new ProcessStartInfo("mono", "\"" + typeof(OAEPostProcessor.frmMain).Assembly.Location + "\"") { UseShellExecute = false });
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void CatchUp_SavesMailOfThePeriodOnly_AndLogsItAsSubsequent(bool useRedemption)
+        {
+            var (root, output, profile) = Setup("{ \"UseRedemption\": " + useRedemption.ToString().ToLower() + " }");
+            TestMailbox.AddMail(root, "Mailbox/Inbox", "before", new DateTime(2024, 2, 20, 9, 0, 0), ("before.pdf", Data));
+            TestMailbox.AddMail(root, "Mailbox/Inbox", "inside", new DateTime(2024, 3, 5, 9, 0, 0), ("inside.pdf", Data));
+            TestMailbox.AddMail(root, "Mailbox/Inbox/Sub", "lastday", new DateTime(2024, 3, 10, 18, 0, 0), ("lastday.pdf", Data));
+            TestMailbox.AddMail(root, "Mailbox/Inbox", "after", new DateTime(2024, 3, 11, 9, 0, 0), ("after.pdf", Data));
+            new CatchUpSettings
+            {
+                ProfileIds = { profile.Id },
+                PeriodInfo = new PeriodInfo { LimitPeriod = true, DateFrom = new DateTime(2024, 3, 1), DateTo = new DateTime(2024, 3, 10) }
+            }.Save();
+
+            using (var process = Start())
+                Assert.True(process.WaitForExit(60000));
+
+            Assert.Equal(new[] { "inside.pdf", "lastday.pdf" }, Directory.GetFiles(output).Select(Path.GetFileName).OrderBy(n => n));
+            var logged = ProcessedItems.Load(false, ProcessedItem.ItemProcessType.Subsequent).Items;
+            Assert.Equal(new[] { "inside.pdf", "lastday.pdf" }, logged.Select(i => i.OriginalAttachmentName).OrderBy(n => n));
+            Assert.All(logged, i => Assert.Equal(ProcessedItem.ItemProcessStatus.Success, i.ProcessStatus));
+            Assert.All(logged, i => Assert.Equal(ProcessedItem.ItemProcessType.Subsequent, i.ProcessType));
+            var status = ProfileStatusses.Load().Dict[profile.Id];
+            Assert.NotEqual(DateTime.MinValue, status.LastCaughtUpTime);
+            Assert.Equal((new DateTime(2024, 3, 1), new DateTime(2024, 3, 10)), (status.LastCaughtUpFrom, status.LastCaughtUpTo));
+            Assert.True(IPCInfo.PostProcessingFinished);
+        }
+
+        [Fact]
+        public void Cancel_StopsTheRunAfterTheCurrentMail()
+        {
+            // Throttling keeps the run waiting after each saved mail, which is when the cancel comes.
+            var (root, output, profile) = Setup("{ \"LimitNumberOfProcessingsPerRun\": true, \"CheckInterval\": 60 }");
+            for (int day = 1; day <= 3; day++)
+                TestMailbox.AddMail(root, "Mailbox/Inbox", "mail" + day, new DateTime(2024, 3, day, 9, 0, 0), ("mail" + day + ".pdf", Data));
+            new CatchUpSettings { ProfileIds = { profile.Id }, PeriodInfo = new PeriodInfo() }.Save();
+
+            using (var process = Start())
+            {
+                var watch = Stopwatch.StartNew();
+                while (IPCInfo.PostProcessCurrentCount < 1 && watch.ElapsedMilliseconds < 30000)
+                    Thread.Sleep(100);
+                IPCInfo.CancelPostProcessing = true;
+                Assert.True(process.WaitForExit(20000));
+            }
+
+            Assert.Equal(new[] { "mail1.pdf" }, Directory.GetFiles(output).Select(Path.GetFileName));
+            Assert.Equal(new[] { "mail1.pdf" }, ProcessedItems.Load(false, ProcessedItem.ItemProcessType.Subsequent).Items.Select(i => i.OriginalAttachmentName));
+            Assert.True(IPCInfo.PostProcessingFinished);
+        }
+    }
+}

@@ -1,0 +1,109 @@
+using OAEShared;
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Xunit;
+
+namespace OAE.Tests
+{
+    /// <summary>
+    /// The processor's regular run (OAEProcessor.frmMain.RunProcessor, as its timer calls it) on the
+    /// stand-in mailbox.
+    /// </summary>
+    public class ProcessorTests
+    {
+        private static readonly byte[] Data = Encoding.ASCII.GetBytes("invoice");
+
+        /// <summary>Sets the options for the run, makes a profile on Mailbox\Inbox saving to a fresh folder, runs, restores the options.</summary>
+        private static (string Root, string Target, Profile Profile) Setup(bool useRedemption)
+        {
+            var root = TestMailbox.Create();
+            var target = Path.Combine(root, "Saved");
+            var profiles = new Profiles();
+            var profile = profiles.Add();
+            profile.CreationTime = DateTime.Now.AddMinutes(-10);
+            profile.FolderManager.CheckedFoldersList.Add(@"\\Mailbox\Inbox");
+            profile.StorageManager.FixedPath = target;
+            profiles.Save();
+            var o = Options.Instance;
+            (o.UseOwnOutlookInstance, o.UseRedemption) = (true, useRedemption);
+            o.Save();
+            return (root, target, profile);
+        }
+
+        private static void Run(OAEProcessor.frmMain processor)
+        {
+            try
+            {
+                typeof(OAEProcessor.frmMain).GetMethod("RunProcessor", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(processor, null);
+            }
+            finally
+            {
+                (Options.Instance.UseOwnOutlookInstance, Options.Instance.UseRedemption) = (false, false);
+            }
+        }
+
+        private static ProcessedItem[] Log() => ProcessedItems.Load(false, ProcessedItem.ItemProcessType.Regular).Items.ToArray();
+
+        [Fact]
+        public void Run_SavesTheAttachmentOfANewMail_AndLogsIt()
+        {
+            var (root, target, profile) = Setup(false);
+            using (var processor = new OAEProcessor.frmMain())
+            {
+                TestMailbox.AddMail(root, "Mailbox/Inbox", "Invoice", DateTime.Now.AddSeconds(2), ("a.txt", Data));
+                Run(processor);
+            }
+
+            Assert.Equal(Data, File.ReadAllBytes(Path.Combine(target, "a.txt")));
+            var item = Assert.Single(Log());
+            Assert.Equal(ProcessedItem.ItemProcessStatus.Success, item.ProcessStatus);
+            Assert.Equal(profile.Id, item.ProfileId);
+        }
+
+        [Fact]
+        public void RunWithRedemption_SavesTheAttachmentOfAMailInASubfolder()
+        {
+            var (root, target, profile) = Setup(true);
+            profile.FolderManager.IncludingSubFolders = true;
+            new Profiles { List = { profile } }.Save();
+            using (var processor = new OAEProcessor.frmMain())
+            {
+                TestMailbox.AddMail(root, "Mailbox/Inbox/Sub", "Invoice", DateTime.Now.AddSeconds(2), ("b.txt", Data));
+                Run(processor);
+            }
+
+            Assert.Equal(Data, File.ReadAllBytes(Path.Combine(target, "b.txt")));
+            Assert.Equal(@"\\Mailbox\Inbox\Sub", Assert.Single(Log()).EmailFolderPath);
+        }
+
+        [Fact]
+        public void Run_SkipsProcessedAndOldMail_AndMailOlderThanItsProfile()
+        {
+            var (root, target, _) = Setup(false);
+            var processed = TestMailbox.AddMail(root, "Mailbox/Inbox", "Done", DateTime.Now.AddSeconds(2), ("done.txt", Data));
+            var ids = ProcessedIDs.Load();
+            ids.AddId("00000000" + BitConverter.ToString(Encoding.UTF8.GetBytes("Mailbox/Inbox/" + Path.GetFileName(processed))).Replace("-", ""), @"\\Mailbox\Inbox");
+            ids.Save();
+            TestMailbox.AddMail(root, "Mailbox/Inbox", "Old", DateTime.Now.AddMinutes(-1), ("old.txt", Data));
+            var profiles = Profiles.Load();
+            var young = profiles.Add();
+            young.CreationTime = DateTime.Now.AddHours(1);
+            young.FolderManager.CheckedFoldersList.Add(@"\\Mailbox\Inbox\Sub");
+            young.StorageManager.FixedPath = target;
+            profiles.Save();
+            using (var processor = new OAEProcessor.frmMain())
+            {
+                TestMailbox.AddMail(root, "Mailbox/Inbox/Sub", "Early", DateTime.Now.AddSeconds(2), ("early.txt", Data));
+                Run(processor);
+            }
+
+            Assert.False(Directory.Exists(target));
+            // Only the mail older than its profile is looked at, and logged without a profile.
+            var item = Assert.Single(Log());
+            Assert.Equal(("early.txt", Guid.Empty, ProcessedItem.ItemProcessStatus.None), (item.OriginalAttachmentName, item.ProfileId, item.ProcessStatus));
+        }
+    }
+}
