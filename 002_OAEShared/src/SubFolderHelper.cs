@@ -277,6 +277,13 @@ namespace OAEShared
                     return;
                 }
 
+                // A folder listed by a profile without subfolders is expanded here too (it is
+                // still NotYetRead), so its path is recorded for its children as well.
+                if (folder is RDOFolder2 folder2 && !folderPathWithEntitiesDict.ContainsKey(folder2.FolderPath))
+                {
+                    folderPathWithEntitiesDict.Add(folder2.FolderPath, folderPath);
+                }
+
                 var folders = folder.Folders;
 
                 for (int i = 1; i <= folders.Count; i++)

@@ -131,7 +131,8 @@ namespace OutlookAttachmentExtractor {
                      CreateNoWindow = false,
                      UseShellExecute = false,
                      WindowStyle = ProcessWindowStyle.Hidden,
-                     FileName = "OAEProcessor.exe"
+                     // Beside this exe: Mono runs a relative name only from the current folder or PATH, and only with the exec bit.
+                     FileName = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "OAEProcessor.exe")
                   };
 
                   Process.Start(procInfo);

@@ -12,11 +12,15 @@ namespace OAE.Tests
     /// The processor's regular run (OAEProcessor.frmMain.RunProcessor, as its timer calls it) on the
     /// stand-in mailbox.
     /// </summary>
-    public class ProcessorTests
+    public class ProcessorTests : IDisposable
     {
         private static readonly byte[] Data = Encoding.ASCII.GetBytes("invoice");
 
-        /// <summary>Sets the options for the run, makes a profile on Mailbox\Inbox saving to a fresh folder, runs, restores the options.</summary>
+        private readonly (bool, bool) _options = (Options.Instance.UseOwnOutlookInstance, Options.Instance.UseRedemption);
+
+        public void Dispose() => (Options.Instance.UseOwnOutlookInstance, Options.Instance.UseRedemption) = _options;
+
+        /// <summary>A fresh mailbox, the options the run reloads, and a profile on Mailbox\Inbox saving to a fresh folder.</summary>
         private static (string Root, string Target, Profile Profile) Setup(bool useRedemption)
         {
             var root = TestMailbox.Create();
@@ -27,23 +31,13 @@ namespace OAE.Tests
             profile.FolderManager.CheckedFoldersList.Add(@"\\Mailbox\Inbox");
             profile.StorageManager.FixedPath = target;
             profiles.Save();
-            var o = Options.Instance;
-            (o.UseOwnOutlookInstance, o.UseRedemption) = (true, useRedemption);
-            o.Save();
+            (Options.Instance.UseOwnOutlookInstance, Options.Instance.UseRedemption) = (true, useRedemption);
+            Options.Instance.Save();
             return (root, target, profile);
         }
 
-        private static void Run(OAEProcessor.frmMain processor)
-        {
-            try
-            {
-                typeof(OAEProcessor.frmMain).GetMethod("RunProcessor", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(processor, null);
-            }
-            finally
-            {
-                (Options.Instance.UseOwnOutlookInstance, Options.Instance.UseRedemption) = (false, false);
-            }
-        }
+        private static void Run(OAEProcessor.frmMain processor) =>
+            typeof(OAEProcessor.frmMain).GetMethod("RunProcessor", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(processor, null);
 
         private static ProcessedItem[] Log() => ProcessedItems.Load(false, ProcessedItem.ItemProcessType.Regular).Items.ToArray();
 
@@ -100,7 +94,9 @@ namespace OAE.Tests
                 Run(processor);
             }
 
-            Assert.False(Directory.Exists(target));
+            Assert.False(File.Exists(Path.Combine(target, "done.txt")), "a processed mail was taken again");
+            Assert.False(File.Exists(Path.Combine(target, "old.txt")), "a mail older than the last check was taken");
+            Assert.False(File.Exists(Path.Combine(target, "early.txt")), "a profile took a mail older than itself");
             // Only the mail older than its profile is looked at, and logged without a profile.
             var item = Assert.Single(Log());
             Assert.Equal(("early.txt", Guid.Empty, ProcessedItem.ItemProcessStatus.None), (item.OriginalAttachmentName, item.ProfileId, item.ProcessStatus));

@@ -204,6 +204,9 @@ namespace OutlookAttachmentExtractor.Forms
                             cell.Value = dgvMain.Rows[1].Cells[col].Value;
                         }
                     }
+                    // The current cell may be in edit mode (EditOnEnter); show its new value, or
+                    // btnOk_Click's EndEdit writes the editor's old, empty choice back.
+                    this.dgvMain.RefreshEdit();
                 }
             }
         }
