@@ -6,6 +6,8 @@ using System.Security.Permissions;
 using System.Threading;
 using System.Windows.Forms;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("OAE.Tests")]
+
 namespace OutlookAttachmentExtractor
 {
   internal static class Program

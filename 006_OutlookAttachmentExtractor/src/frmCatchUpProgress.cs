@@ -89,7 +89,8 @@ namespace OutlookAttachmentExtractor
                 CreateNoWindow = false,
                 UseShellExecute = false,
                 WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden,
-                FileName = "OAEPostProcessor.exe"
+                // Beside this exe: Mono runs a relative name only from the current folder or PATH, and only with the exec bit.
+                FileName = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Application.ExecutablePath), "OAEPostProcessor.exe")
             };
 
             try

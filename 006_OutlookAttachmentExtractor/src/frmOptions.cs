@@ -98,7 +98,8 @@ namespace OutlookAttachmentExtractor
       _ = cbLinkDelegationTasks.Items.Add(new KeyValuePair<string, Tasks>(GlobalStrings.ExtrahierteDateiWiederherstellen, Tasks.RestoreAttachment));
       cbLinkDelegationTasks.DisplayMember = "Key";
       cbLinkDelegationTasks.ValueMember = "Value";
-      cbLinkDelegationTasks.DataSource = cbLinkDelegationTasks.Items;
+      // A copy: Mono clears Items before it fills them from the data source, which emptied the list.
+      cbLinkDelegationTasks.DataSource = new System.Collections.ArrayList(cbLinkDelegationTasks.Items);
     }
 
     private void SetupCbAppDataBaseDirectories()
@@ -108,7 +109,7 @@ namespace OutlookAttachmentExtractor
       _ = cbAppDataBaseDirectories.Items.Add(new KeyValuePair<string, BaseDirectoryTypes>(GlobalStrings.Benutzerdefiniert, BaseDirectoryTypes.Custom));
       cbAppDataBaseDirectories.DisplayMember = "Key";
       cbAppDataBaseDirectories.ValueMember = "Value";
-      cbAppDataBaseDirectories.DataSource = cbAppDataBaseDirectories.Items;
+      cbAppDataBaseDirectories.DataSource = new System.Collections.ArrayList(cbAppDataBaseDirectories.Items);
     }
 
     private void btnOk_Click(object sender, EventArgs e)

@@ -111,7 +111,8 @@ namespace OutlookAttachmentExtractor.Classes
             {
                 // Falls Basisverzeichnis in der Registry auf das Standardverzeichnis steht, Eintrag entfernen (Sonderfall), ansonsten den Eintrag auf das neue Basisverzeichnis setzen
 
-                RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\Ixvidex Software\\" + AppData.AppNamePlusVersion, true);
+                // CreateSubKey also opens it for writing; OpenSubKey gave null while the key did not exist yet.
+                RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\Ixvidex Software\\" + AppData.AppNamePlusVersion);
 
                 // When the new base is the default ApplicationData folder, the value is set to
                 // empty rather than to that path. The comparison ignores case.

@@ -129,8 +129,8 @@ namespace OutlookAttachmentExtractor.Forms
                 for (int col = 0; col < this.dgvMain.ColumnCount; col++)
                 {
                     DataGridViewComboBoxCell cell = this.dgvMain.Rows[0].Cells[col] as DataGridViewComboBoxCell;
-                    // Columns left unmapped are not imported.
-                    if (cell.Value == null) continue;
+                    // Columns left unmapped (null, or "" once the combo box editor has visited the cell) are not imported.
+                    if (string.IsNullOrEmpty(cell.Value as string)) continue;
                     ColumnInfo colInfo = new ColumnInfo();
                     // The index is valid only because the items were filled in enum order in
                     // ReadCSVFile.
@@ -197,16 +197,13 @@ namespace OutlookAttachmentExtractor.Forms
                     for (int col = 0; col < this.dgvMain.ColumnCount; col++)
                     {
                         DataGridViewComboBoxCell cell = this.dgvMain.Rows[0].Cells[col] as DataGridViewComboBoxCell;
-                        if (cell.Value != null) continue;
+                        if (!string.IsNullOrEmpty(cell.Value as string)) continue;
 
                         if (Enum.GetValues(typeof(ColumnInfo.ProfileProperties)).Cast<ColumnInfo.ProfileProperties>().Any(p => Object.Equals(dgvMain.Rows[1].Cells[col].Value, ColumnInfo.GetPropertyCaption(p))))
                         {
                             cell.Value = dgvMain.Rows[1].Cells[col].Value;
                         }
                     }
-                    // The current cell may be in edit mode (EditOnEnter); show its new value, or
-                    // btnOk_Click's EndEdit writes the editor's old, empty choice back.
-                    this.dgvMain.RefreshEdit();
                 }
             }
         }
