@@ -164,10 +164,20 @@ namespace Decryption.Version2
         }
 
         /// <summary>
-        /// Whole days from installationDate to today (0 for a date in the future).
+        /// Whole days from the first installation date given for appName to today (0 for a date in
+        /// the future). The earliest date is kept in a per-user file, because under Mono a file's
+        /// creation time (which the caller passes) moves with each write.
         /// </summary>
         public int GetDaysUsed(string appName, DateTime installationDate, bool b)
         {
+            string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Ixvidex Software", appName + ".installed");
+            if (File.Exists(file) && long.TryParse(File.ReadAllText(file), out long ticks) && ticks < installationDate.Ticks)
+                installationDate = new DateTime(ticks);
+            else
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.WriteAllText(file, installationDate.Ticks.ToString());
+            }
             return Math.Max(0, (DateTime.Today - installationDate.Date).Days);
         }
     }

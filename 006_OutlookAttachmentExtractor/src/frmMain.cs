@@ -797,7 +797,8 @@ namespace OutlookAttachmentExtractor
                 e.Cancel = true;
                 this.Hide();
                 this.WindowState = FormWindowState.Normal;
-                this.ShowInTaskbar = false;
+                // ShowInTaskbar is left alone: under Mono, changing it recreates the window, which then
+                // shows while hidden and loses its list headers and panels.
                 return;
             }
         }
@@ -843,16 +844,17 @@ namespace OutlookAttachmentExtractor
             App.Instance.Settings.Save();
         }
         /// <summary>
-        /// Minimising with tray mode hides the window and resets its state to Normal. A window of
-        /// 200 px or less in either direction is not saved.
+        /// Minimising with tray mode hides the window; RestoreMainForm sets it back to Normal. A
+        /// window of 200 px or less in either direction is not saved.
         /// </summary>
         private void frmMain_Resize(object sender, EventArgs e)
         {
-            if (OAEShared.Options.Instance.MinimizeToTray && WindowState == FormWindowState.Minimized)
+            // Not while RestoreMainForm shows the still minimised window again.
+            if (!_loading && OAEShared.Options.Instance.MinimizeToTray && WindowState == FormWindowState.Minimized)
             {
                 notifyIcon1.Visible = true;
+                // Not set to Normal here: under Mono that shows the hidden window again.
                 this.Hide();
-                this.WindowState = FormWindowState.Normal;
             }
             else if (this.Width > 200 && this.Height > 200)
                 SaveSettings();
