@@ -23,7 +23,11 @@ internal static class Program
 
         ErrorLog.Instance.ApplicationName = ErrorLog.ApplicationNames.OAEWatcher;
 
-        Application.Run(new frmMain());
+        // The form only hosts the timers: it is created, not shown (Mono maps it despite Opacity 0).
+        using (new frmMain())
+        {
+            Application.Run();
+        }
 
         mutex.Close();
     }
