@@ -181,7 +181,13 @@ namespace OAE.Tests
             }
             finally
             {
-                Registry.SetValue(@"HKEY_CURRENT_USER\Software\Ixvidex Software\" + AppData.AppNamePlusVersion, "AppDataDirectory", "");
+                // Flushed at once: Mono writes registry changes to disk only after a delay, and the
+                // programs other tests start read the base directory from there.
+                using (var key = Registry.CurrentUser.CreateSubKey(@"Software\Ixvidex Software\" + AppData.AppNamePlusVersion))
+                {
+                    key.SetValue("AppDataDirectory", "");
+                    key.Flush();
+                }
                 IPCInfo.ShutDownProcesses = false;
             }
         }
