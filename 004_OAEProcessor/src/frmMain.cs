@@ -545,7 +545,8 @@ namespace OAEProcessor
 														zipArchiveNameToUse = Path.GetFileNameWithoutExtension(outlookAttachment.FileName);
 													}
 
-													foreach (ZipEntry zipEntry in profile.ZipManager.GetValidEntries())
+													// Directory entries are skipped here.
+													foreach (ZipEntry zipEntry in profile.ZipManager.GetValidEntries().Where(z => !z.IsDirectory))
 													{
 														processedItem = processedItem.ShallowCopy();
 														processedItem.EMail = emailAttachmentSet.Email;

@@ -1,6 +1,7 @@
 using OAEShared;
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -71,6 +72,32 @@ namespace OAE.Tests
 
             Assert.Equal(Data, File.ReadAllBytes(Path.Combine(target, "b.txt")));
             Assert.Equal(@"\\Mailbox\Inbox\Sub", Assert.Single(Log()).EmailFolderPath);
+        }
+
+        [Fact]
+        public void Run_UnpacksAZipWithAFolderEntry_AndMarksTheMailRead()
+        {
+            var (root, target, profile) = Setup(false);
+            profile.ZipManager.UnpackZipArchives = true;
+            profile.ExecutionManager.ReadStateOption = ExecutionManager.ReadStateOptions.MarkAsRead;
+            new Profiles { List = { profile } }.Save();
+            var zip = new MemoryStream();
+            using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+            {
+                archive.CreateEntry("sub/");
+                using (var writer = new StreamWriter(archive.CreateEntry("sub/a.txt").Open()))
+                    writer.Write("invoice");
+            }
+            string mail;
+            using (var processor = new OAEProcessor.frmMain())
+            {
+                mail = TestMailbox.AddMail(root, "Mailbox/Inbox", "Zipped", DateTime.Now.AddSeconds(2), ("docs.zip", zip.ToArray()));
+                Run(processor);
+            }
+
+            Assert.Equal(Data, File.ReadAllBytes(Path.Combine(target, "sub", "a.txt")));
+            Assert.Equal(ProcessedItem.ItemProcessStatus.Success, Assert.Single(Log()).ProcessStatus);
+            Assert.Contains("X-OAE-UnRead: false", File.ReadAllText(mail));
         }
 
         [Fact]
