@@ -1201,8 +1201,9 @@ namespace OutlookAttachmentExtractor
                     string sourcePath = AppData.GetAppDataDirectory(), zipFileFullName = dlgSaveFile.FileName;
                     // The archive includes the app data folder itself. Its entries therefore start
                     // with that folder's name, and restoring into the base directory puts the
-                    // folder back where it was. CreateFromDirectory does not overwrite, so an
-                    // existing file at the chosen path ends in the catch below.
+                    // folder back where it was. CreateFromDirectory does not overwrite, so the
+                    // file the user confirmed to overwrite is removed first.
+                    System.IO.File.Delete(zipFileFullName);
                     System.IO.Compression.ZipFile.CreateFromDirectory(sourcePath, zipFileFullName, System.IO.Compression.CompressionLevel.Fastest, true);
                     System.Diagnostics.Process.Start(@"explorer.exe", string.Format(@"/select,""{0}""", zipFileFullName));
                 }
@@ -1274,9 +1275,20 @@ namespace OutlookAttachmentExtractor
         {
             using (frmProfileImport frmProfileImport = new frmProfileImport())
             {
+                // Same two-profile limit as btnNew: imported rows past it are not kept, the
+                // profiles that were there before are.
+                int demoLimit = Math.Max(2, App.Instance.Profiles.List.Count);
                 if (frmProfileImport.ShowDialog() == DialogResult.OK)
                 {
                     _loading = true;
+                    // Unsorted, Profile.json holds the imported rows after those profiles, in the
+                    // order of the CSV file.
+                    if (!((Decryption.Version2.LManager2)App.Instance.LManager).Valid && new Serializer(AppData.GetAppDataPath(Profiles.cFileName)).Load(out Profiles saved) && saved.List.Count > demoLimit)
+                    {
+                        saved.List.RemoveRange(demoLimit, saved.List.Count - demoLimit);
+                        saved.Save();
+                        MessageBox.Show(lblDemo.Text);
+                    }
                     App.Instance.LoadProfiles();
                     FillLvProfiles();
                     _loading = false;

@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 using OAEShared;
 using OutlookAttachmentExtractor;
 using OutlookAttachmentExtractor.Classes;
+using OutlookAttachmentExtractor.Forms;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,18 +28,30 @@ namespace OAE.Tests
 
         private static T F<T>(object form, string name) => (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
 
-        /// <summary>Runs act and answers every message box it shows with its first button (Yes, OK); returns how many there were.</summary>
-        private static int Answer(Action act, Form owner = null)
+        /// <summary>
+        /// Runs act and answers every message box it shows with its first button (Yes, OK), and a file
+        /// dialog with file; returns how many there were. The program's own forms are left alone.
+        /// </summary>
+        private static int Answer(Action act, Form owner = null, string file = null)
         {
             int boxes = 0;
+            var answered = new HashSet<Form>();
             using (var timer = new Timer { Interval = 50 })
             {
                 timer.Tick += (s, e) =>
                 {
-                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f != owner && f.Modal).ToList())
+                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f != owner && f.Modal && f.GetType().Assembly == typeof(Form).Assembly && answered.Add(f)).ToList())
                     {
                         boxes++;
-                        box.Controls.OfType<Button>().First().PerformClick();
+                        var fileName = box.Controls.OfType<ComboBox>().SingleOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+                        if (fileName == null)
+                        {
+                            box.Controls.OfType<Button>().First().PerformClick();
+                            continue;
+                        }
+                        // Posted, so that the overwrite question it may ask is answered by a later tick.
+                        fileName.Text = file;
+                        box.BeginInvoke((Action)((Button)box.AcceptButton).PerformClick);
                     }
                 };
                 timer.Start();
@@ -189,6 +202,65 @@ namespace OAE.Tests
                     key.Flush();
                 }
                 IPCInfo.ShutDownProcesses = false;
+            }
+        }
+
+        [Fact]
+        public void BackUp_TwiceToTheSameFile_HoldsTheCurrentAppData()
+        {
+            var zip = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".zip");
+            using (var main = OpenMain("First"))
+            {
+                var backUp = F<ToolStripMenuItem>(main, "btnBackupApplicationData");
+                Assert.Equal(1, Answer(backUp.PerformClick, main, zip));
+                App.Instance.Profiles.List[0].Name = "Second";
+                App.Instance.SaveProfiles();
+                // The file dialog and its overwrite question; no error follows.
+                Assert.Equal(2, Answer(backUp.PerformClick, main, zip));
+            }
+
+            using (var archive = System.IO.Compression.ZipFile.OpenRead(zip))
+            using (var reader = new StreamReader(archive.GetEntry(AppData.AppNamePlusVersion + "/" + Profiles.cFileName).Open()))
+                Assert.Equal("Second", JsonConvert.DeserializeObject<Profiles>(reader.ReadToEnd()).List.Single().Name);
+        }
+
+        [Fact]
+        public void WithoutLicence_ImportStopsAtTwoProfiles()
+        {
+            var csv = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
+            File.WriteAllText(csv, "Reports\r\nInvoices\r\n");
+            int Import(frmMain main)
+            {
+                using (var timer = new Timer { Interval = 50 })
+                {
+                    // Maps the name column and confirms once the file is shown.
+                    timer.Tick += (s, e) =>
+                    {
+                        var form = Application.OpenForms.OfType<frmProfileImport>().SingleOrDefault();
+                        var grid = form == null ? null : C<DataGridView>(form, "dgvMain");
+                        if (grid == null || grid.ColumnCount == 0)
+                            return;
+                        // Ends the edit the form starts on entering the cell, which would otherwise commit an empty choice.
+                        grid.EndEdit();
+                        grid.Rows[0].Cells[0].Value = ColumnInfo.GetPropertyCaption(ColumnInfo.ProfileProperties.GeneralName);
+                        C<Button>(form, "btnOk").PerformClick();
+                    };
+                    timer.Start();
+                    return Answer(F<ToolStripMenuItem>(main, "miImportProfiles").PerformClick, main, csv);
+                }
+            }
+
+            using (var main = OpenMain("Zips"))
+            {
+                // The file dialog and the demo message; the first row is kept, and so is the profile that was there.
+                Assert.Equal(2, Import(main));
+                Assert.Equal(new[] { "Reports", "Zips" }, Saved().Select(p => p.Item1));
+                Assert.Equal(2, C<ListView>(main, "lvProfiles").Items.Count);
+            }
+            using (var main = OpenMain())
+            {
+                Assert.Equal(1, Import(main));
+                Assert.Equal(new[] { "Invoices", "Reports" }, Saved().Select(p => p.Item1));
             }
         }
 
