@@ -2,6 +2,7 @@ using OAEShared;
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Threading;
 using Xunit;
@@ -66,6 +67,34 @@ namespace OAE.Tests
             Assert.NotEqual(DateTime.MinValue, status.LastCaughtUpTime);
             Assert.Equal((new DateTime(2024, 3, 1), new DateTime(2024, 3, 10)), (status.LastCaughtUpFrom, status.LastCaughtUpTo));
             Assert.True(IPCInfo.PostProcessingFinished);
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void CatchUp_UnpacksAZipWithAFolderEntry_AndMarksTheMailRead(bool useRedemption)
+        {
+            var (root, output, profile) = Setup("{ \"UseRedemption\": " + useRedemption.ToString().ToLower() + " }");
+            profile.ZipManager.UnpackZipArchives = true;
+            profile.ExecutionManager.ReadStateOption = ExecutionManager.ReadStateOptions.MarkAsRead;
+            new Profiles { List = { profile } }.Save();
+            var zip = new MemoryStream();
+            using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+            {
+                archive.CreateEntry("sub/");
+                using (var stream = archive.CreateEntry("sub/a.txt").Open())
+                    stream.Write(Data, 0, Data.Length);
+            }
+            var mail = TestMailbox.AddMail(root, "Mailbox/Inbox", "zipped", new DateTime(2024, 3, 5, 9, 0, 0), ("docs.zip", zip.ToArray()));
+            new CatchUpSettings { ProfileIds = { profile.Id }, PeriodInfo = new PeriodInfo() }.Save();
+
+            using (var process = Start())
+                Assert.True(process.WaitForExit(60000));
+
+            Assert.Equal(Data, File.ReadAllBytes(Path.Combine(output, "sub", "a.txt")));
+            var logged = ProcessedItems.Load(false, ProcessedItem.ItemProcessType.Subsequent).Items;
+            Assert.Equal(ProcessedItem.ItemProcessStatus.Success, Assert.Single(logged).ProcessStatus);
+            Assert.Contains("X-OAE-UnRead: false", File.ReadAllText(mail));
         }
 
         [Fact]

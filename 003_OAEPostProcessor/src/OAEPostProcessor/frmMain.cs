@@ -460,7 +460,7 @@ namespace OAEPostProcessor
                                             ? zipArchiveName
                                             : System.IO.Path.GetFileNameWithoutExtension(osAttachment.FileName);
 
-                                        foreach (var archiveEntry in profile.ZipManager.GetValidEntries())
+                                        foreach (var archiveEntry in profile.ZipManager.GetValidEntries().Where(z => !z.IsDirectory))
                                         {
                                             // A new copy is made for each entry because each
                                             // record is added to the processed lists. Reusing one
@@ -971,7 +971,7 @@ namespace OAEPostProcessor
                                             ? zipArchiveName
                                             : System.IO.Path.GetFileNameWithoutExtension(rdoAttachment.FileName);
 
-                                        foreach (var archiveEntry in profile.ZipManager.GetValidEntries())
+                                        foreach (var archiveEntry in profile.ZipManager.GetValidEntries().Where(z => !z.IsDirectory))
                                         {
                                             dummyItem = dummyItem.ShallowCopy();
                                             dummyItem.EMailRDO = attachmentSet.Email;
