@@ -2,7 +2,6 @@ using OAEShared;
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Threading;
 using Xunit;
@@ -78,14 +77,7 @@ namespace OAE.Tests
             profile.ZipManager.UnpackZipArchives = true;
             profile.ExecutionManager.ReadStateOption = ExecutionManager.ReadStateOptions.MarkAsRead;
             new Profiles { List = { profile } }.Save();
-            var zip = new MemoryStream();
-            using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
-            {
-                archive.CreateEntry("sub/");
-                using (var stream = archive.CreateEntry("sub/a.txt").Open())
-                    stream.Write(Data, 0, Data.Length);
-            }
-            var mail = TestMailbox.AddMail(root, "Mailbox/Inbox", "zipped", new DateTime(2024, 3, 5, 9, 0, 0), ("docs.zip", zip.ToArray()));
+            var mail = TestMailbox.AddMail(root, "Mailbox/Inbox", "zipped", new DateTime(2024, 3, 5, 9, 0, 0), ("docs.zip", TestMailbox.ZipWithAFolder(Data)));
             new CatchUpSettings { ProfileIds = { profile.Id }, PeriodInfo = new PeriodInfo() }.Save();
 
             using (var process = Start())

@@ -1,7 +1,6 @@
 using OAEShared;
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -81,17 +80,10 @@ namespace OAE.Tests
             profile.ZipManager.UnpackZipArchives = true;
             profile.ExecutionManager.ReadStateOption = ExecutionManager.ReadStateOptions.MarkAsRead;
             new Profiles { List = { profile } }.Save();
-            var zip = new MemoryStream();
-            using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
-            {
-                archive.CreateEntry("sub/");
-                using (var writer = new StreamWriter(archive.CreateEntry("sub/a.txt").Open()))
-                    writer.Write("invoice");
-            }
             string mail;
             using (var processor = new OAEProcessor.frmMain())
             {
-                mail = TestMailbox.AddMail(root, "Mailbox/Inbox", "Zipped", DateTime.Now.AddSeconds(2), ("docs.zip", zip.ToArray()));
+                mail = TestMailbox.AddMail(root, "Mailbox/Inbox", "Zipped", DateTime.Now.AddSeconds(2), ("docs.zip", TestMailbox.ZipWithAFolder(Data)));
                 Run(processor);
             }
 

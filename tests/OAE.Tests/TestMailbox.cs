@@ -2,6 +2,7 @@ using MimeKit;
 using OAEShared;
 using System;
 using System.IO;
+using System.IO.Compression;
 
 namespace OAE.Tests
 {
@@ -45,6 +46,19 @@ namespace OAE.Tests
             var file = Path.Combine(dir, Guid.NewGuid().ToString("N") + ".eml");
             message.WriteTo(file);
             return file;
+        }
+
+        /// <summary>A zip holding the folder entry "sub/" and the file "sub/a.txt" with the given data.</summary>
+        public static byte[] ZipWithAFolder(byte[] data)
+        {
+            var zip = new MemoryStream();
+            using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+            {
+                archive.CreateEntry("sub/");
+                using (var stream = archive.CreateEntry("sub/a.txt").Open())
+                    stream.Write(data, 0, data.Length);
+            }
+            return zip.ToArray();
         }
     }
 }
