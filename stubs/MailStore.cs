@@ -298,11 +298,11 @@ namespace Stubs
 
         public StoredMail Embedded(MimeEntity e) => e is MessagePart message ? new StoredMail(Box, null, message.Message, "") : null;
 
-        /// <summary>Attachment data (0x37010102) and content id (0x3712001E, "" when none).</summary>
+        /// <summary>Attachment data (0x37010102) and content id (0x3712001E); a property the part lacks throws, as in Outlook.</summary>
         public static object AttachmentProp(MimeEntity e, int tag)
         {
             if (tag == 0x37010102) return Data(e);
-            if (tag == 0x3712001E) return ContentId(e);
+            if (tag == 0x3712001E && e.ContentId != null) return e.ContentId;
             throw Mailbox.NotFound();
         }
 

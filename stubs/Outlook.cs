@@ -166,8 +166,8 @@ namespace Microsoft.Office.Interop.Outlook
 
         public dynamic this[object Index] => new MailItem(_application, _query.Load(_application.Box, Index));
 
-        /// <summary>Dates in the filter are written "yyyy-dd-MM H:mm" (year-day-month).</summary>
-        public Items Restrict(string Filter) => new Items(_application, _query.Restrict(Filter, "yyyy-dd-MM H:mm"));
+        /// <summary>Dates in the filter are written "yyyy-MM-dd H:mm" (year-day-month).</summary>
+        public Items Restrict(string Filter) => new Items(_application, _query.Restrict(Filter, "yyyy-MM-dd H:mm"));
 
         public void Sort(string Property, object Descending = null) => _query.Sort(Property, Descending);
     }

@@ -140,18 +140,19 @@ namespace OAEShared
 
                     // If the parameter already contains a quote, the values are inserted raw and
                     // the quoting is left to the parameter. Otherwise each value is wrapped in
-                    // quotes.
+                    // quotes; a trailing backslash is doubled so that it does not escape the
+                    // closing quote.
                     bool paramIsEnclosed = this.ProgramParameter.Contains("\"");
                     if (!paramIsEnclosed)
                     {
-                        parentDirectory = $"\"{parentDirectory}\"";
+                        parentDirectory = parentDirectory.EndsWith("\\") ? $"\"{parentDirectory}\\\"" : $"\"{parentDirectory}\"";
                         filename = $"\"{filename}\"";
                     }
                     string param = this.ProgramParameter.Replace(cPlaceholderParentDirectory, parentDirectory).Replace(cPlaceholderFilename, filename);
                     // This merges adjacent placeholders. For example,
-                    // "<ParentDirectory><Filename>" first becomes "C:\x\""a.pdf" and then
+                    // "<ParentDirectory><Filename>" first becomes "C:\x\\""a.pdf" and then
                     // "C:\x\a.pdf".
-                    if (!paramIsEnclosed) param = param.Replace("\"\"", "");
+                    if (!paramIsEnclosed) param = param.Replace("\\\\\"\"", "\\").Replace("\"\"", "");
 
                     ProcessStartInfo startInfo = new ProcessStartInfo
                     {
@@ -161,7 +162,7 @@ namespace OAEShared
                         CreateNoWindow = this.ProgramHidden
                     };
                     // The started process is not awaited. Success only means it was launched.
-                    Process.Start(startInfo);
+                    Process.Start(startInfo)?.Dispose();
 
                     itemExecutionStatus = ProcessedItem.ItemExecutionStatus.Success;
                 }
@@ -547,14 +548,23 @@ namespace OAEShared
         private static bool ExecuteReplaceExtractedAttachments(Dictionary<string, string> nameAndPathOfAttachmentsToReplace, RDOMail email)
         {
             bool success = true;
-            // Encrypted messages count as success without any change. This overload does no
-            // duplicate-name check.
+            // Encrypted messages count as success without any change.
             if (email is RDOEncryptedMessage) return success;
             try
             {
                 Queue<string> tempFilesToDelete = new Queue<string>();
 
                 RDOAttachments attachments = email.Attachments;
+                // As in the MailItem overload: attachments of the same name can't be told apart.
+                HashSet<string> names = new HashSet<string>();
+                for (int i = 1; i <= attachments.Count; i++)
+                {
+                    names.Add(attachments[i].FileName);
+                }
+                if (names.Count != attachments.Count)
+                {
+                    return false;
+                }
                 for (int a = attachments.Count; a >= 1; a--)
                 {
                     RDOAttachment attachment = attachments[a];

@@ -122,6 +122,8 @@ namespace OAEShared
 
           string extension = Path.GetExtension(File.ReadAllText(tempFile, Encoding.UTF8));
           processedItem.AttachmentPath = processedItem.AttachmentPath.Substring(0, processedItem.AttachmentPath.Length - ".attlnk".Length);
+          // A file name pattern drops the linked file's extension, so it is put back.
+          if (!processedItem.AttachmentPath.EndsWith(extension, StringComparison.OrdinalIgnoreCase)) processedItem.AttachmentPath += extension;
 
           try
           {

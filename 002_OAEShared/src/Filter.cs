@@ -640,8 +640,15 @@ namespace OAEShared
 
                 if (attachmentSize > 0)
                 {
-                    var attachmentContentId = attachment.PropertyAccessor.GetProperty(
-                        "http://schemas.microsoft.com/mapi/proptag/0x3712001E");
+                    // An attachment without a content id has no such property, and reading it
+                    // throws; the id then stays blank.
+                    object attachmentContentId = "";
+                    try
+                    {
+                        attachmentContentId = attachment.PropertyAccessor.GetProperty(
+                            "http://schemas.microsoft.com/mapi/proptag/0x3712001E");
+                    }
+                    catch (System.Runtime.InteropServices.COMException) { }
 
                     // An attachment whose content id appears in the HTML body as "cid:<id>" is
                     // treated as embedded in the message and is not visible. A blank id, or an id

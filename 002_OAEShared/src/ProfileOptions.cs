@@ -27,8 +27,9 @@ namespace OAEShared
         public bool IsValidDate(DateTime date)
         {
             bool valid = true;
+            // DateTo is midnight, so the whole of that day is taken up to the next midnight.
             if (LimitTimeRange)
-                valid = date >= DateFrom && date <= DateTo;
+                valid = date >= DateFrom && date < DateTo.AddDays(1);
             return valid;
         }
     }

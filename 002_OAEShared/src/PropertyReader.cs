@@ -191,11 +191,12 @@ namespace OAEShared
             else
             {
                 position = posAndCnt.pos;
-                count = propertyValue.Length - position;
+                // A position past the end leaves nothing.
+                count = Math.Max(propertyValue.Length - position, 0);
             }
 
             // Position and count are clamped to the string, so values that are too large shorten
-            // the result instead of throwing. A negative count would still throw.
+            // the result instead of throwing.
             if (position < 0)
                 position = 0;
 

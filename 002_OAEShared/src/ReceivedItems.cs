@@ -67,7 +67,7 @@ namespace OAEShared
 
         /// <summary>
         /// Add and ContainsId read only the set, so it must be rebuilt whenever Items is replaced,
-        /// as Load does.
+        /// as the watcher does after Load.
         /// </summary>
         public void RefreshIDs()
         {

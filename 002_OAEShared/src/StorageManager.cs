@@ -204,14 +204,16 @@ namespace OAEShared
                     {
                         bool cont;
                         Match mtch;
+                        // The search goes on behind the inserted value, so a value holding the tag
+                        // itself is not replaced again.
+                        int start = 0;
 
-                        // Loops until no tag of this property and scheme is left. A value that
-                        // contains its own tag again would keep this loop going.
+                        // Loops until no tag of this property and scheme is left.
                         do
                         {
                             cont = false;
                             var propertyTagRegEx = new Regex("(<" + emailProperty.ToString() + scheme);
-                            mtch = propertyTagRegEx.Match(result);
+                            mtch = propertyTagRegEx.Match(result, start);
 
                             if (mtch.Success)
                             {
@@ -224,7 +226,8 @@ namespace OAEShared
                                 // through "." or ".." segments.
                                 propertyValue = GetPropertyValueAsRelativeFolder(propertyValue);
 
-                                result = result.Replace(tag, propertyValue);
+                                result = result.Remove(mtch.Index, tag.Length).Insert(mtch.Index, propertyValue);
+                                start = mtch.Index + propertyValue.Length;
                                 cont = true;
                             }
                         }
@@ -314,17 +317,22 @@ namespace OAEShared
                     {
                         bool cont;
                         Match mtch;
+                        // The search goes on behind the inserted value, so a value holding the tag
+                        // itself is not replaced again.
+                        int start = 0;
 
                         do
                         {
                             cont = false;
                             var propertyTagRegEx = new Regex("(<" + emailProperty.ToString() + scheme);
-                            mtch = propertyTagRegEx.Match(result);
+                            mtch = propertyTagRegEx.Match(result, start);
 
                             if (mtch.Success)
                             {
                                 string tag = mtch.Groups[0].Value;
-                                result = result.Replace(tag, pr.GetPropertyValue(wrapper, emailProperty, mtch.Groups));
+                                string propertyValue = pr.GetPropertyValue(wrapper, emailProperty, mtch.Groups);
+                                result = result.Remove(mtch.Index, tag.Length).Insert(mtch.Index, propertyValue);
+                                start = mtch.Index + propertyValue.Length;
                                 cont = true;
                             }
                         }
@@ -408,12 +416,15 @@ namespace OAEShared
                     {
                         bool cont;
                         Match mtch;
+                        // The search goes on behind the inserted value, so a value holding the tag
+                        // itself is not replaced again.
+                        int start = 0;
 
                         do
                         {
                             cont = false;
                             var propertyTagRegEx = new Regex("(<" + emailProperty.ToString() + scheme);
-                            mtch = propertyTagRegEx.Match(result);
+                            mtch = propertyTagRegEx.Match(result, start);
 
                             if (mtch.Success)
                             {
@@ -423,7 +434,8 @@ namespace OAEShared
                                 propertyValue = EnsureCleanedUpSubject(emailProperty, propertyValue);
                                 propertyValue = GetPropertyValueAsRelativeFolder(propertyValue);
 
-                                result = result.Replace(tag, propertyValue);
+                                result = result.Remove(mtch.Index, tag.Length).Insert(mtch.Index, propertyValue);
+                                start = mtch.Index + propertyValue.Length;
                                 cont = true;
                             }
                         }
@@ -458,17 +470,22 @@ namespace OAEShared
                     {
                         bool cont;
                         Match mtch;
+                        // The search goes on behind the inserted value, so a value holding the tag
+                        // itself is not replaced again.
+                        int start = 0;
 
                         do
                         {
                             cont = false;
                             var propertyTagRegEx = new Regex("(<" + emailProperty.ToString() + scheme);
-                            mtch = propertyTagRegEx.Match(result);
+                            mtch = propertyTagRegEx.Match(result, start);
 
                             if (mtch.Success)
                             {
                                 string tag = mtch.Groups[0].Value;
-                                result = result.Replace(tag, pr.GetPropertyValue(wrapper, emailProperty, mtch.Groups));
+                                string propertyValue = pr.GetPropertyValue(wrapper, emailProperty, mtch.Groups);
+                                result = result.Remove(mtch.Index, tag.Length).Insert(mtch.Index, propertyValue);
+                                start = mtch.Index + propertyValue.Length;
                                 cont = true;
                             }
                         }

@@ -20,7 +20,7 @@ namespace OAEShared
     {
         /// <summary>
         /// NotYetRead marks a folder whose children have not been listed yet; the expansion loop
-        /// runs while any entry is still NotYetRead.
+        /// runs while any entry of the expanded folder's tree is still NotYetRead.
         /// </summary>
         public enum SubfolderReadStates { Read, NotYetRead }
 
@@ -82,11 +82,13 @@ namespace OAEShared
             if (readSubfolders)
             {
                 int i = 0;
-                // Breadth-first expansion over the shared dictionary: every newly found subfolder
-                // is added as NotYetRead and then picked up in a later round.
-                while (folderPathDict.Values.Any(v => v == SubfolderReadStates.NotYetRead))
+                // Breadth-first expansion of this folder's tree: every newly found subfolder is
+                // added as NotYetRead and then picked up in a later round. Other folders, listed
+                // without their subfolders, are left as they are.
+                bool NotYetReadInTree(KeyValuePair<string, SubfolderReadStates> p) => p.Value == SubfolderReadStates.NotYetRead && (p.Key == folderPath || p.Key.StartsWith(folderPath + @"\", StringComparison.CurrentCultureIgnoreCase));
+                while (folderPathDict.Any(NotYetReadInTree))
                 {
-                    var notYetLoadedFolders = folderPathDict.Where(p => p.Value == SubfolderReadStates.NotYetRead).Select(p => p.Key).ToList();
+                    var notYetLoadedFolders = folderPathDict.Where(NotYetReadInTree).Select(p => p.Key).ToList();
                     if (notYetLoadedFolders.Any())
                     {
                         foreach (var notYetLoadedFolder in notYetLoadedFolders)
@@ -245,9 +247,11 @@ namespace OAEShared
                 }
 
                 int i = 0;
-                while (folderPathDict.Values.Any(v => v == SubfolderReadStates.NotYetRead))
+                // Only this folder's tree is expanded, as in AddFolder.
+                bool NotYetReadInTree(KeyValuePair<string, SubfolderReadStates> p) => p.Value == SubfolderReadStates.NotYetRead && (p.Key == folderPath || p.Key.StartsWith(folderPath + @"\", StringComparison.CurrentCultureIgnoreCase));
+                while (folderPathDict.Any(NotYetReadInTree))
                 {
-                    var notYetLoadedFolders = folderPathDict.Where(p => p.Value == SubfolderReadStates.NotYetRead).Select(p => p.Key).ToList();
+                    var notYetLoadedFolders = folderPathDict.Where(NotYetReadInTree).Select(p => p.Key).ToList();
                     if (notYetLoadedFolders.Any())
                     {
                         foreach (var notYetLoadedFolder in notYetLoadedFolders)
@@ -277,8 +281,7 @@ namespace OAEShared
                     return;
                 }
 
-                // A folder listed by a profile without subfolders is expanded here too (it is
-                // still NotYetRead), so its path is recorded for its children as well.
+                // Records the path of each expanded folder for its children.
                 if (folder is RDOFolder2 folder2 && !folderPathWithEntitiesDict.ContainsKey(folder2.FolderPath))
                 {
                     folderPathWithEntitiesDict.Add(folder2.FolderPath, folderPath);

@@ -177,10 +177,11 @@ namespace OAEShared
                 }
                 else if (attachment.FileName.EndsWith(".zip.attlnk"))  // Sometimes this is a .zip file but Outlook "types" attachment like this
                 {
-                    // The temporary file written here is never deleted by this method.
+                    // The temporary file only holds the link's text.
                     string tempFile = Path.GetTempFileName();
                     attachment.SaveAsFile(tempFile);
                     string tempPath = File.ReadAllText(tempFile, Encoding.UTF8);
+                    File.Delete(tempFile);
                     if (tempPath.EndsWith(".zip", StringComparison.CurrentCultureIgnoreCase) && File.Exists(tempPath))
                     {
                         // The linked file is not a copy, so it must never be deleted when the
@@ -198,6 +199,9 @@ namespace OAEShared
             catch (Exception exc)
             {
                 ErrorLog.Instance.Add(new ErrorLogItem(exc, ""));
+                // CloseArchive does nothing without an archive, so a copy that could not be read
+                // is deleted here.
+                if (this._deleteZIPArchiveAfterClosing) try { File.Delete(this._zipPath); } catch { }
             }
 
             return result;

@@ -162,20 +162,26 @@ namespace OAEProcessor
 
 			LinkEditor le;
 
-			if (Options.Instance.UseRedemption)
+			try
 			{
-				le = new LinkEditorRDO();
+				if (Options.Instance.UseRedemption)
+				{
+					le = new LinkEditorRDO();
+				}
+				else
+				{
+					le = new LinkEditorO();
+				}
+
+				le.Process();
 			}
-			else
+			finally
 			{
-				le = new LinkEditorO();
+				// Also after an error, so the next tick runs the processor again.
+				_processing = false;
+				IPCInfo.PostProcessingFinished = true;
+				IPCInfo.CurrentProcess = IPCInfo.Processes.None;
 			}
-
-			le.Process();
-
-			_processing = false;
-			IPCInfo.PostProcessingFinished = true;
-			IPCInfo.CurrentProcess = IPCInfo.Processes.None;
 		}
 
 		/// <summary>
@@ -1075,7 +1081,8 @@ namespace OAEProcessor
 				});
 				extractionThread.SetApartmentState(ApartmentState.STA);
 				extractionThread.Start();
-				extractionThread.Join(60000);
+				// Waits until the save is done, since the item is logged and cleaned up below.
+				extractionThread.Join();
 			}
 			else
 			{
@@ -1269,7 +1276,7 @@ namespace OAEProcessor
 			}
 			else
 			{
-				return _lastCheckDate.ToString("yyyy-dd-MM H:mm");
+				return _lastCheckDate.ToString("yyyy-MM-dd H:mm");
 			}
 		}
 

@@ -275,7 +275,7 @@ namespace OAEWatcher
         {
             // Seconds are forced to 00. A check time of 14:37:52 becomes 14:37:00, so messages
             // from earlier in that minute still pass the ReceivedTime filter.
-            return _lastCheckDate.ToString(Options.Instance.UseRedemption ? "yyyy-MM-dd HH:mm:00" : "yyyy-dd-MM H:mm");
+            return _lastCheckDate.ToString(Options.Instance.UseRedemption ? "yyyy-MM-dd HH:mm:00" : "yyyy-MM-dd H:mm");
         }
 
         private void CheckForNewEmails()
@@ -434,8 +434,14 @@ namespace OAEWatcher
                         {
                             // This property is treated as the content id. An attachment referenced
                             // from the HTML body as cid:<id> is an inline image and does not
-                            // count.
-                            var contentId = attachment.PropertyAccessor.GetProperty("http://schemas.microsoft.com/mapi/proptag/0x3712001E");
+                            // count. An attachment without a content id has no such property, and
+                            // reading it throws; the id then stays blank.
+                            object contentId = "";
+                            try
+                            {
+                                contentId = attachment.PropertyAccessor.GetProperty("http://schemas.microsoft.com/mapi/proptag/0x3712001E");
+                            }
+                            catch (System.Runtime.InteropServices.COMException) { }
 
                             if (!string.IsNullOrWhiteSpace(contentId.ToString()))
                             {

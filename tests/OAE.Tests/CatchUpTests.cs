@@ -1,3 +1,4 @@
+using MimeKit;
 using OAEShared;
 using System;
 using System.Diagnostics;
@@ -35,8 +36,12 @@ namespace OAE.Tests
             return (root, output, profile);
         }
 
-        private static Process Start() =>
-            Process.Start(new ProcessStartInfo("mono", "\"" + typeof(OAEPostProcessor.frmMain).Assembly.Location + "\"") { UseShellExecute = false });
+        private static Process Start(string tempPath = null)
+        {
+            var info = new ProcessStartInfo("mono", "\"" + typeof(OAEPostProcessor.frmMain).Assembly.Location + "\"") { UseShellExecute = false };
+            if (tempPath != null) info.EnvironmentVariables["TMPDIR"] = tempPath;
+            return Process.Start(info);
+        }
 
         [Theory]
         [InlineData(false)]
@@ -51,7 +56,7 @@ namespace OAE.Tests
             new CatchUpSettings
             {
                 ProfileIds = { profile.Id },
-                PeriodInfo = new PeriodInfo { LimitPeriod = true, DateFrom = new DateTime(2024, 3, 1), DateTo = new DateTime(2024, 3, 10) }
+                PeriodInfo = new PeriodInfo { LimitPeriod = true, DateFrom = new DateTime(2024, 3, 4), DateTo = new DateTime(2024, 3, 10) }
             }.Save();
 
             using (var process = Start())
@@ -64,7 +69,7 @@ namespace OAE.Tests
             Assert.All(logged, i => Assert.Equal(ProcessedItem.ItemProcessType.Subsequent, i.ProcessType));
             var status = ProfileStatusses.Load().Dict[profile.Id];
             Assert.NotEqual(DateTime.MinValue, status.LastCaughtUpTime);
-            Assert.Equal((new DateTime(2024, 3, 1), new DateTime(2024, 3, 10)), (status.LastCaughtUpFrom, status.LastCaughtUpTo));
+            Assert.Equal((new DateTime(2024, 3, 4), new DateTime(2024, 3, 10)), (status.LastCaughtUpFrom, status.LastCaughtUpTo));
             Assert.True(IPCInfo.PostProcessingFinished);
         }
 
@@ -87,6 +92,25 @@ namespace OAE.Tests
             var logged = ProcessedItems.Load(false, ProcessedItem.ItemProcessType.Subsequent).Items;
             Assert.Equal(ProcessedItem.ItemProcessStatus.Success, Assert.Single(logged).ProcessStatus);
             Assert.Contains("X-OAE-UnRead: false", File.ReadAllText(mail));
+        }
+
+        [Fact]
+        public void CatchUpWithRedemption_SavesTheAttachmentOfAMailInAnEncryptedOne_AndLeavesNoTempFile()
+        {
+            var (root, output, profile) = Setup("{ \"UseRedemption\": true }");
+            var embedded = MimeMessage.Load(TestMailbox.AddMail(root, "Mailbox/Drafts", "inner", new DateTime(2024, 3, 5, 9, 0, 0), ("inner.pdf", Data)));
+            var content = new MemoryStream();
+            new Multipart("mixed") { new TextPart("plain") { Text = "encrypted" }, new MessagePart { Message = embedded } }.WriteTo(content);
+            embedded.Body = new MimePart("application", "pkcs7-mime") { Content = new MimeContent(new MemoryStream(content.ToArray())) };
+            embedded.WriteTo(Path.Combine(root, "Mailbox", "Inbox", "encrypted.eml"));
+            new CatchUpSettings { ProfileIds = { profile.Id }, PeriodInfo = new PeriodInfo() }.Save();
+            var temp = Directory.CreateDirectory(Path.Combine(root, "temp")).FullName;
+
+            using (var process = Start(temp))
+                Assert.True(process.WaitForExit(60000));
+
+            Assert.Equal(Data, File.ReadAllBytes(Path.Combine(output, "inner.pdf")));
+            Assert.Empty(Directory.GetFileSystemEntries(temp));
         }
 
         [Fact]

@@ -68,6 +68,19 @@ namespace OAE.Tests
         }
 
         [Fact]
+        public void Restore_InALimitedPeriod_TakesTheMailOfThePeriod()
+        {
+            var root = TestMailbox.Create();
+            var saved = Path.Combine(root, "a.txt");
+            File.WriteAllText(saved, "invoice");
+            var mail = TestMailbox.AddMail(root, "Mailbox/Inbox", "March", new DateTime(2024, 3, 5, 10, 0, 0), Link("a.txt", saved));
+            var period = new PeriodInfo { LimitPeriod = true, DateFrom = new DateTime(2024, 3, 4), DateTo = new DateTime(2024, 3, 10) };
+
+            Run(new LinkEditingInfo { Task = LinkEditingInfo.Tasks.RestoreAttachments, Preview = false, Period = period }, false);
+            Assert.Equal(new[] { ("a.txt", "invoice") }, Attachments(mail));
+        }
+
+        [Fact]
         public void Adjust_RewritesTheLinks_OnlyWhereTheNewFileExistsIfAsked_PreviewChangesNothing()
         {
             var root = TestMailbox.Create();

@@ -93,6 +93,38 @@ namespace OAE.Tests
         }
 
         [Fact]
+        public void Run_TakesTheMailSinceTheOldestLoggedOne()
+        {
+            var (root, target, profile) = Setup(false);
+            profile.CreationTime = new DateTime(2024, 1, 1);
+            new Profiles { List = { profile } }.Save();
+            var log = new ProcessedItems(ProcessedItem.ItemProcessType.Regular);
+            log.Add(new ProcessedItem { Id = "old", ReceivedDate = new DateTime(2024, 3, 5, 10, 0, 0) });
+            log.Save(ProcessedItem.ItemProcessType.Regular);
+            TestMailbox.AddMail(root, "Mailbox/Inbox", "April", new DateTime(2024, 4, 1, 9, 0, 0), ("april.txt", Data));
+            using (var processor = new OAEProcessor.frmMain())
+                Run(processor);
+
+            Assert.Equal(Data, File.ReadAllBytes(Path.Combine(target, "april.txt")));
+        }
+
+        [Fact]
+        public void Tick_EndsALinkEditingRunThatFails()
+        {
+            Setup(false);
+            // No Outlook is running, so the link editor fails.
+            Options.Instance.UseOwnOutlookInstance = false;
+            Options.Instance.Save();
+            IPCInfo.CurrentProcess = IPCInfo.Processes.LinkEditor;
+            IPCInfo.PostProcessingFinished = false;
+            using (var processor = new OAEProcessor.frmMain())
+                typeof(OAEProcessor.frmMain).GetMethod("tmrMain_Tick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(processor, new object[] { null, EventArgs.Empty });
+
+            Assert.Equal(IPCInfo.Processes.None, IPCInfo.CurrentProcess);
+            Assert.True(IPCInfo.PostProcessingFinished);
+        }
+
+        [Fact]
         public void Run_SkipsProcessedAndOldMail_AndMailOlderThanItsProfile()
         {
             var (root, target, _) = Setup(false);

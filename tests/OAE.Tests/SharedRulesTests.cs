@@ -92,6 +92,7 @@ namespace OAE.Tests
             Assert.Contains("Subject: Re: Invoice 4711", Value(P.MessageHeader));
             Assert.Equal("Invo", Value(P.SubjectPartL, "<SubjectPartL{4,4}>"));
             Assert.Equal("4711", Value(P.SubjectPartR, "<SubjectPartR{4}>"));
+            Assert.Equal("", Value(P.SubjectPartL, "<SubjectPartL{40}>"));
             Assert.Equal("Inbox", Value(P.ParentFolderName, "<ParentFolderName{1}>"));
             Assert.Equal("Mailbox", Value(P.ParentFolderName, "<ParentFolderName{2}>"));
 
@@ -132,6 +133,13 @@ namespace OAE.Tests
                 Assert.Equal(Path.Combine(dir, "Invoice 4711", "4711_sc_05.pdf"), storage.GetStoragePathCombined(mail, attachment));
             }
             finally { Options.Instance.RemovePrefixesOfSubjectsUsedForFolderNames = remove; }
+
+            // A header that holds the tag itself is put in once.
+            var root = TestMailbox.Create();
+            TestMailbox.AddMail(root, "Mailbox/Inbox", "<MessageHeader>", Received, ("scan.pdf", new byte[10]));
+            var tagged = new Outlook.Application().GetNamespace("MAPI").Folders["Mailbox"].Folders["Inbox"].Items[1];
+            var header = new StorageManager { FixedPath = dir, Subfolders = "<MessageHeader>", Filename = "<MessageHeader>" }.GetStoragePathCombined(tagged, tagged.Attachments[1]);
+            Assert.Equal(2, Regex.Matches(header, "Subject- -MessageHeader-").Count);
         }
 
         [Fact]
@@ -160,6 +168,18 @@ namespace OAE.Tests
                 Assert.False(filter.IsValidMail(rdoMail));
             }
             finally { Options.Instance.FilterSizeType = sizeType; }
+        }
+
+        [Fact]
+        public void ReplaceByLinks_LeavesAMailWithTwoAttachmentsOfOneNameWhole()
+        {
+            var mail = OneMail(("a.txt", new byte[] { 1 }), ("a.txt", new byte[] { 2 }));
+            var session = Redemption.RedemptionLoader.new_RDOSession();
+            session.MAPIOBJECT = mail.Application.Session.MAPIOBJECT;
+            var rdoMail = session.GetMessageFromID(mail.EntryID);
+
+            ExecutionManager.ProcessProfiles(rdoMail, new System.Collections.Generic.List<Profile>(), new System.Collections.Generic.Dictionary<string, string> { { "a.txt", NewFolder() + "/a.txt" } }, out string _);
+            Assert.Equal(2, rdoMail.Attachments.Count);
         }
 
         [Fact]

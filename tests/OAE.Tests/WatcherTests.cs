@@ -1,6 +1,7 @@
 using OAEShared;
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using Xunit;
@@ -13,27 +14,23 @@ namespace OAE.Tests
     /// </summary>
     public class WatcherTests
     {
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void Tick_RecordsANewMailWithAttachments_AndNotOneWithout(bool useRedemption)
+        /// <summary>A fresh mailbox and app data set up by setup, a watcher started, the mails added by addMails, one tick; returns what was recorded.</summary>
+        private static ReceivedItem[] Tick(bool useRedemption, Action<Profiles> setup, Action<string> addMails)
         {
             var root = TestMailbox.Create();
             var profiles = new Profiles();
-            profiles.Add().FolderManager.CheckedFoldersList.Add(@"\\Mailbox\Inbox");
+            setup(profiles);
             profiles.Save();
             var o = Options.Instance;
             (o.UseOwnOutlookInstance, o.UseRedemption) = (true, useRedemption);
             o.Save();
             IPCInfo.CurrentProcess = IPCInfo.Processes.None;
             IPCInfo.LastReceived = 0;
-            string with;
             try
             {
                 using (var watcher = new OAEWatcher.frmMain())
                 {
-                    with = TestMailbox.AddMail(root, "Mailbox/Inbox", "With", DateTime.Now.AddSeconds(2), ("a.txt", new byte[] { 1 }));
-                    TestMailbox.AddMail(root, "Mailbox/Inbox", "Without", DateTime.Now.AddSeconds(2));
+                    addMails(root);
                     typeof(OAEWatcher.frmMain).GetMethod("tmrMain_Tick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(watcher, new object[] { null, EventArgs.Empty });
                 }
             }
@@ -41,11 +38,60 @@ namespace OAE.Tests
             {
                 (o.UseOwnOutlookInstance, o.UseRedemption) = (false, false);
             }
+            return ReceivedItems.Load(false).Items.ToArray();
+        }
 
-            var item = Assert.Single(ReceivedItems.Load(false).Items);
-            var id = "00000000" + BitConverter.ToString(Encoding.UTF8.GetBytes("Mailbox/Inbox/" + Path.GetFileName(with))).Replace("-", "");
-            Assert.Equal((id, @"\\Mailbox\Inbox"), (item.Id, item.FolderPath));
+        private static string Id(string folder, string file) => "00000000" + BitConverter.ToString(Encoding.UTF8.GetBytes(folder + "/" + Path.GetFileName(file))).Replace("-", "");
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void Tick_RecordsANewMailWithAttachments_AndNotOneWithout(bool useRedemption)
+        {
+            string with = null;
+            var item = Assert.Single(Tick(useRedemption, p => p.Add().FolderManager.CheckedFoldersList.Add(@"\\Mailbox\Inbox"), root =>
+            {
+                with = TestMailbox.AddMail(root, "Mailbox/Inbox", "With", DateTime.Now.AddSeconds(2), ("a.txt", new byte[] { 1 }));
+                TestMailbox.AddMail(root, "Mailbox/Inbox", "Without", DateTime.Now.AddSeconds(2));
+            }));
+
+            Assert.Equal((Id("Mailbox/Inbox", with), @"\\Mailbox\Inbox"), (item.Id, item.FolderPath));
             Assert.NotEqual(0, IPCInfo.LastReceived);
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void Tick_ChecksSubfoldersOnlyForTheProfilesThatIncludeThem(bool useRedemption)
+        {
+            string archived = null;
+            var item = Assert.Single(Tick(useRedemption, p =>
+            {
+                p.Add().FolderManager.CheckedFoldersList.Add(@"\\Mailbox\Inbox");
+                var archive = p.Add().FolderManager;
+                archive.CheckedFoldersList.Add(@"\\Mailbox\Archive");
+                archive.IncludingSubFolders = true;
+            }, root =>
+            {
+                TestMailbox.AddMail(root, "Mailbox/Inbox/Sub", "Sub", DateTime.Now.AddSeconds(2), ("a.txt", new byte[] { 1 }));
+                archived = TestMailbox.AddMail(root, "Mailbox/Archive/2024", "Archived", DateTime.Now.AddSeconds(2), ("b.txt", new byte[] { 1 }));
+            }));
+
+            Assert.Equal((Id("Mailbox/Archive/2024", archived), @"\\Mailbox\Archive\2024"), (item.Id, item.FolderPath));
+        }
+
+        [Fact]
+        public void Tick_ChecksFromTheLastRecordedMail()
+        {
+            var items = Tick(false, p =>
+            {
+                p.Add().FolderManager.CheckedFoldersList.Add(@"\\Mailbox\Inbox");
+                var received = new ReceivedItems();
+                received.Add("recorded", @"\\Mailbox\Inbox", new DateTime(2024, 3, 5, 10, 0, 0));
+                received.Save();
+            }, root => TestMailbox.AddMail(root, "Mailbox/Inbox", "April", new DateTime(2024, 4, 1, 9, 0, 0), ("a.txt", new byte[] { 1 })));
+
+            Assert.Contains(items, i => i.Id != "recorded");
         }
     }
 }

@@ -38,7 +38,7 @@ namespace OAEShared.LinkFiles
                                 // last day is included. A failing period restriction is logged and
                                 // the folder is then processed unfiltered; the date check in
                                 // ProcessEmail still applies.
-                                emails = emails.Restrict(string.Format("[ReceivedTime] >= '{0}' And [ReceivedTime] <= '{1}'", _editingInfo.Period.DateFrom.ToString("yyyy-dd-MM 0:00"), _editingInfo.Period.DateTo.AddDays(1).ToString("yyyy-dd-MM 0:00")));
+                                emails = emails.Restrict(string.Format("[ReceivedTime] >= '{0}' And [ReceivedTime] <= '{1}'", _editingInfo.Period.DateFrom.ToString("yyyy-MM-dd 0:00"), _editingInfo.Period.DateTo.AddDays(1).ToString("yyyy-MM-dd 0:00")));
                             }
                             catch (Exception ex)
                             {
@@ -186,7 +186,7 @@ namespace OAEShared.LinkFiles
                         // Only within time period:
                         if (_editingInfo.Period.LimitPeriod)
                         {
-                            emails = emails.Restrict(string.Format("[ReceivedTime] >= '{0}' And [ReceivedTime] <= '{1}'", _editingInfo.Period.DateFrom.ToString("yyyy-dd-MM 0:00"), _editingInfo.Period.DateTo.AddDays(1).ToString("yyyy-dd-MM 0:00")));
+                            emails = emails.Restrict(string.Format("[ReceivedTime] >= '{0}' And [ReceivedTime] <= '{1}'", _editingInfo.Period.DateFrom.ToString("yyyy-MM-dd 0:00"), _editingInfo.Period.DateTo.AddDays(1).ToString("yyyy-MM-dd 0:00")));
                         }
 
                         folderCount += emails.Count;

@@ -239,8 +239,8 @@ namespace OAEPostProcessor
                             try
                             {
                                 items = items.Restrict
-                                ("[ReceivedTime] >= '" + _periodInfo.DateFrom.ToString("yyyy-dd-MM 0:00") + "' And "
-                                + "[ReceivedTime] <= '" + _periodInfo.DateTo.ToString("yyyy-dd-MM 0:00") + "'");
+                                ("[ReceivedTime] >= '" + _periodInfo.DateFrom.ToString("yyyy-MM-dd 0:00") + "' And "
+                                + "[ReceivedTime] <= '" + _periodInfo.DateTo.ToString("yyyy-MM-dd 0:00") + "'");
                             }
                             catch (Exception ex)
                             {
@@ -604,9 +604,9 @@ namespace OAEPostProcessor
                     });
                     saveFiles.SetApartmentState(ApartmentState.STA);
                     saveFiles.Start();
-                    // Waits at most 60 seconds. Afterwards the method goes on with result as the
-                    // thread has set it so far, which is false if nothing was written.
-                    saveFiles.Join(60000);
+                    // Waits until the save is done, since the item is recorded and cleaned up
+                    // below.
+                    saveFiles.Join();
                 }
                 else
                 {
@@ -1108,8 +1108,8 @@ namespace OAEPostProcessor
                         {
                             {
                                 items = items.Restrict
-                                ("[ReceivedTime] >= '" + _periodInfo.DateFrom.ToString("yyyy-dd-MM 0:00") + "' And "
-                                + "[ReceivedTime] <= '" + _periodInfo.DateTo.ToString("yyyy-dd-MM 0:00") + "'");
+                                ("[ReceivedTime] >= '" + _periodInfo.DateFrom.ToString("yyyy-MM-dd 0:00") + "' And "
+                                + "[ReceivedTime] <= '" + _periodInfo.DateTo.ToString("yyyy-MM-dd 0:00") + "'");
                             }
                         }
                         result += items.Count;

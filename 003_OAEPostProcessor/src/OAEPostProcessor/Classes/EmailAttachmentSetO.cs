@@ -60,7 +60,14 @@ internal class EmailAttachmentSetO
 
             if (size > 0)
             {
-                object contentId = attachment.PropertyAccessor.GetProperty("http://schemas.microsoft.com/mapi/proptag/0x3712001E");
+                // An attachment without a content id has no such property, and reading it throws;
+                // the id then stays blank.
+                object contentId = "";
+                try
+                {
+                    contentId = attachment.PropertyAccessor.GetProperty("http://schemas.microsoft.com/mapi/proptag/0x3712001E");
+                }
+                catch (System.Runtime.InteropServices.COMException) { }
 
                 // An attachment with a content id that appears as "cid:" in the HTML body is an
                 // inline image, not a real attachment.

@@ -43,8 +43,9 @@ public class EmailAttachmentSetsRDO
                         ReadFromEmail(embeddedMail, EmbeddingTypes.Embedded);
                         File.Delete(embeddedMailPath);
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        ErrorLog.Instance.Add(new ErrorLogItem(ex, embeddedMailPath));
                     }
 
                     // The entry is removed even when reading failed, so a bad file cannot make the
@@ -109,7 +110,7 @@ public class EmailAttachmentSetsRDO
                                 {
                                     // The extension comes from the attachment's file name, so it
                                     // is added to the unique temp name.
-                                    string embeddedMailPath = Path.GetTempFileName() + Path.GetExtension(attachment.FileName);
+                                    string embeddedMailPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + Path.GetExtension(attachment.FileName));
                                     embeddedMail.SaveAs(embeddedMailPath);
                                     _embeddedMailPaths.Add(embeddedMailPath);
                                 }
