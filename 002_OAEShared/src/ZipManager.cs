@@ -181,7 +181,7 @@ namespace OAEShared
                     string tempFile = Path.GetTempFileName();
                     attachment.SaveAsFile(tempFile);
                     string tempPath = File.ReadAllText(tempFile, Encoding.UTF8);
-                    File.Delete(tempFile);
+                    try { File.Delete(tempFile); } catch { }
                     if (tempPath.EndsWith(".zip", StringComparison.CurrentCultureIgnoreCase) && File.Exists(tempPath))
                     {
                         // The linked file is not a copy, so it must never be deleted when the
