@@ -1253,8 +1253,10 @@ namespace OutlookAttachmentExtractor
                         if (!destinationPath.StartsWith(targetRoot, StringComparison.OrdinalIgnoreCase))
                             continue;
                         System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(destinationPath));
-                        // Existing files are overwritten.
-                        entry.ExtractToFile(destinationPath, true);
+                        // A folder entry (empty Name) only creates its folder. Existing files are
+                        // overwritten.
+                        if (!string.IsNullOrEmpty(entry.Name))
+                            entry.ExtractToFile(destinationPath, true);
                     }
                 }
             }

@@ -225,6 +225,31 @@ namespace OAE.Tests
         }
 
         [Fact]
+        public void Restore_OfABackUpWithAnEmptyFolder_PutsEveryFileBack()
+        {
+            var zip = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".zip");
+            using (var main = OpenMain("Backed up"))
+            {
+                Directory.CreateDirectory(AppData.GetAppDataPath("empty"));
+                Assert.Equal(1, Answer(F<ToolStripMenuItem>(main, "btnBackupApplicationData").PerformClick, main, zip));
+                Directory.Delete(AppData.GetAppDataPath("empty"));
+                App.Instance.Profiles.List[0].Name = "Changed";
+                App.Instance.SaveProfiles();
+                try
+                {
+                    // The file dialog and the restart message; no error.
+                    Assert.Equal(2, Answer(F<ToolStripMenuItem>(main, "btnRestoreApplicationData").PerformClick, main, zip));
+                }
+                finally
+                {
+                    IPCInfo.ShutDownProcesses = false;
+                }
+            }
+            Assert.Equal("Backed up", Profiles.Load().List.Single().Name);
+            Assert.True(Directory.Exists(AppData.GetAppDataPath("empty")));
+        }
+
+        [Fact]
         public void WithoutLicence_ImportStopsAtTwoProfiles()
         {
             var csv = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
