@@ -1,10 +1,12 @@
 using MimeKit;
 using OAEShared;
 using OAEShared.LinkFiles;
+using OutlookAttachmentExtractor.Forms;
 using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Windows.Forms;
 using Xunit;
 
 namespace OAE.Tests
@@ -91,6 +93,26 @@ namespace OAE.Tests
 
             Run(Info(false, false), false);
             Assert.Equal(new[] { ("a.txt.attlnk", New("a.txt")), ("c.txt.attlnk", New("c.txt")) }, Attachments(mail));
+        }
+
+        [Fact]
+        public void Editor_ShowsTheFoldersOfTheLastRun_AndKeepsThemForTheNext()
+        {
+            TestMailbox.Create();
+            var folders = new[] { @"\\Mailbox\Inbox" };
+            new LinkEditingInfo { FolderSource = { Source = FolderSource.Sources.someFolders, Folders = folders.ToList() } }.Save();
+            using (var editor = new frmLinkEditor { Task = LinkEditingInfo.Tasks.RestoreAttachments })
+            using (var timer = new Timer { Interval = 50 })
+            {
+                editor.Show();
+                Application.DoEvents();
+                Assert.Equal(folders, ((ListView)editor.Controls.Find("lvFolders", true).Single()).Items.Cast<ListViewItem>().Select(i => i.Text));
+                // Closes the progress dialog the preview opens.
+                timer.Tick += (s, e) => Application.OpenForms.OfType<frmLinkEditorProgress>().SingleOrDefault()?.Close();
+                timer.Start();
+                ((Button)editor.Controls.Find("btnPreview", true).Single()).PerformClick();
+            }
+            Assert.Equal(folders, LinkEditingInfo.Load().FolderSource.Folders);
         }
 
         [Fact]

@@ -24,12 +24,15 @@ namespace OutlookAttachmentExtractor.Forms
       // Stays disabled until a folder in the list is selected.
       this.btnRemoveFolder.Enabled = false;
 
-      var leInfo = new LinkEditingInfo();
+      // The settings of the last run, or the defaults before the first one.
+      var leInfo = LinkEditingInfo.Load() ?? new LinkEditingInfo();
 
       this.rbtnAllFolders.Checked               =  leInfo.FolderSource.Source   ==  FolderSource.Sources.allFolders;
       this.rbtnSomeFolders.Checked              =  leInfo.FolderSource.Source   ==  FolderSource.Sources.someFolders;
 
       this.chkIncludeEmailSubfolders.Checked    =  leInfo.FolderSource.IncludeSubFolders;
+      this._folders.AddRange(leInfo.FolderSource.Folders);
+      this.FillFolderList();
 
       this.vwFilterSenderName.FilterTextC       =  leInfo.Filter.Sender;
       this.vwFilterSenderName.FilterTextDNC     =  leInfo.Filter.SenderNameDNC;
