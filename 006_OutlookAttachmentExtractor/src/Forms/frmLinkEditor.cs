@@ -61,8 +61,8 @@ namespace OutlookAttachmentExtractor.Forms
       this.chkEvaluateLeadingAndTrailingSpaces.Checked = leInfo.Filter.EvaluateLeadingAndTrailingSpaces;
 
       this.chkLimitPeriod.Checked               =  leInfo.Period.LimitPeriod;
-      this.dtpFrom.Value                        =  DateTime.Now;
-      this.dtpTo.Value                          =  DateTime.Now;
+      this.dtpFrom.Value                        =  leInfo.Period.DateFrom;
+      this.dtpTo.Value                          =  leInfo.Period.DateTo;
 
       this.rbtnRestore.Checked                  =  this.Task == LinkEditingInfo.Tasks.RestoreAttachments;
       this.rbtnAdjustPath.Checked               =  this.Task == LinkEditingInfo.Tasks.AdjustPath;
