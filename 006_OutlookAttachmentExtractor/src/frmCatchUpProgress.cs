@@ -11,6 +11,7 @@ namespace OutlookAttachmentExtractor
     public class frmCatchUpProgress : Form
     {
         private bool _wasCompleted;
+        private bool _started;
         private IContainer components;
         private ProgressBar pbProgress;
         private Button btnCancel;
@@ -57,6 +58,7 @@ namespace OutlookAttachmentExtractor
             if (IPCInfo.CurrentProcess == IPCInfo.Processes.None)
             {
                 IPCInfo.CurrentProcess = IPCInfo.Processes.PostProcessor;
+                _started = true;
                 RunProcess();
                 tmrProgress.Enabled = true;
             }
@@ -139,14 +141,17 @@ namespace OutlookAttachmentExtractor
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            IPCInfo.CancelPostProcessing = true;
+            // Only a run this form started is cancelled; while it waits, the slot's holder runs on.
+            if (_started)
+                IPCInfo.CancelPostProcessing = true;
             Close();
         }
 
         private void frmProgress_FormClosed(object sender, FormClosedEventArgs e)
         {
-            // Releases the slot on every close, whether by cancel or by completion.
-            IPCInfo.CurrentProcess = IPCInfo.Processes.None;
+            // Releases the slot this form claimed, whether by cancel or by completion.
+            if (_started)
+                IPCInfo.CurrentProcess = IPCInfo.Processes.None;
         }
 
         protected override void Dispose(bool disposing)

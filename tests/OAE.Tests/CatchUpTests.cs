@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace OAE.Tests
@@ -87,6 +88,29 @@ namespace OAE.Tests
             var logged = ProcessedItems.Load(false, ProcessedItem.ItemProcessType.Subsequent).Items;
             Assert.Equal(ProcessedItem.ItemProcessStatus.Success, Assert.Single(logged).ProcessStatus);
             Assert.Contains("X-OAE-UnRead: false", File.ReadAllText(mail));
+        }
+
+        [Fact]
+        public void Cancel_WhileAnotherProcessHoldsTheSlot_LeavesTheSlotAndItsRunAlone()
+        {
+            IPCInfo.CurrentProcess = IPCInfo.Processes.LinkEditor;
+            try
+            {
+                using (var progress = new OutlookAttachmentExtractor.frmCatchUpProgress())
+                using (var timer = new System.Windows.Forms.Timer { Interval = 300 })
+                {
+                    // Answers the demo message; a later tick, while the dialog waits, cancels.
+                    timer.Tick += (s, e) => (Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != progress && f.Modal) ?? progress)
+                        .Controls.OfType<Button>().First().PerformClick();
+                    timer.Start();
+                    progress.ShowDialog();
+                }
+                Assert.Equal((IPCInfo.Processes.LinkEditor, false), (IPCInfo.CurrentProcess, IPCInfo.CancelPostProcessing));
+            }
+            finally
+            {
+                IPCInfo.CurrentProcess = IPCInfo.Processes.None;
+            }
         }
 
         [Fact]
