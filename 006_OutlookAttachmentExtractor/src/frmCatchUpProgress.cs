@@ -103,6 +103,8 @@ namespace OutlookAttachmentExtractor
             {
                 ErrorLog.Instance.Add(new ErrorLogItem(ex, ""));
                 MessageBox.Show(ex.Message);
+                // Nothing will finish: closing releases the slot claimed for it.
+                Close();
             }
         }
 
