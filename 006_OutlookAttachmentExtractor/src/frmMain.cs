@@ -34,8 +34,9 @@ namespace OutlookAttachmentExtractor
         /// </summary>
         private bool _mouseWasDown = false;
         /// <summary>
-        /// Once set, SaveSettings returns without writing. Settings restored or moved on disk are
-        /// then not overwritten from memory before exit.
+        /// While set, SaveSettings returns without writing. Settings restored or moved on disk are
+        /// then not overwritten from memory before exit. A close that only hides to the tray
+        /// clears it again.
         /// </summary>
         private bool _isClosing = false;
         /// <summary>
@@ -799,6 +800,7 @@ namespace OutlookAttachmentExtractor
                 this.WindowState = FormWindowState.Normal;
                 // ShowInTaskbar is left alone: under Mono, changing it recreates the window, which then
                 // shows while hidden and loses its list headers and panels.
+                _isClosing = false;
                 return;
             }
         }

@@ -123,6 +123,19 @@ namespace OAE.Tests
         }
 
         [Fact]
+        public void CloseToTray_ThenRestore_ChangesAreSavedAgain()
+        {
+            Options.Instance.CloseToTray = true;
+            using (var main = OpenMain("Alpha"))
+            {
+                main.Close();
+                F<ToolStripMenuItem>(main, "miRestore").PerformClick();
+                C<ComboBox>(main, "cbProcessingType").SelectedValue = LogItems.ProcessTypes.Subsequent;
+            }
+            Assert.Equal(LogItems.ProcessTypes.Subsequent, Settings.Load().LogProcessType);
+        }
+
+        [Fact]
         public void Options_EveryTabIsSavedToOptionsJson_AndShownAgain()
         {
             TestMailbox.ResetAppData();
