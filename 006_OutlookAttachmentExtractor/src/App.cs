@@ -123,8 +123,8 @@ namespace OutlookAttachmentExtractor {
          }
 
          try {
-            // Getting the named mutex means no worker holds it, so a new OAEProcessor.exe is
-            // started; held by a worker, nothing happens.
+            // Getting the named mutex means no worker holds it, so it is given up again and a new
+            // OAEProcessor.exe is started, which takes it; held by a worker, nothing happens.
             using (NamedMutex m = new NamedMutex(false, @"Local\IxvidexSoftware.OAEProcessor.exe")) {
                if (m.WaitOne(50, true)) {
                   ProcessStartInfo procInfo = new ProcessStartInfo {
@@ -135,6 +135,7 @@ namespace OutlookAttachmentExtractor {
                      FileName = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "OAEProcessor.exe")
                   };
 
+                  m.Close();
                   Process.Start(procInfo);
                }
             }
