@@ -306,6 +306,20 @@ namespace OAE.Tests
             new ProcessedItem { ProcessType = type, ProcessStatus = status, ProfileName = profile, ProcessedDate = DateTime.Now.AddDays(-daysAgo), ReceivedDate = DateTime.Now.AddDays(-daysAgo) };
 
         [Fact]
+        public void LogUpdate_AfterANewEntry_ShowsItAsTheLastExtraction()
+        {
+            using (var main = OpenMain("Newest"))
+            {
+                var regular = new ProcessedItems(ProcessedItem.ItemProcessType.Regular);
+                regular.Add(Item(ProcessedItem.ItemProcessType.Regular, ProcessedItem.ItemProcessStatus.Success, "Newest", 0));
+                regular.Save(ProcessedItem.ItemProcessType.Regular);
+                // As the log timer's tick after a processor's run.
+                LogManager.Instance.CheckForUpdate();
+                Assert.EndsWith("[Newest]", F<ToolStripStatusLabel>(main, "lblStatusLastUse").Text);
+            }
+        }
+
+        [Fact]
         public void LogList_FiltersByProcessType_SortsByColumn_AndHidesRemovedAndClearedEntries()
         {
             TestMailbox.ResetAppData();

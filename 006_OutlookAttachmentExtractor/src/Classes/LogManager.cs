@@ -102,6 +102,8 @@ namespace OutlookAttachmentExtractor.Classes
 
                 if(bUpdated)
                 {
+                    // Recomputed first, so the handlers show the new last extraction.
+                    ComputeLastExtractionData();
                     OnUpdate?.Invoke(this, EventArgs.Empty);
                 }
             }
@@ -111,7 +113,6 @@ namespace OutlookAttachmentExtractor.Classes
                 _lastTimeStampRegular = regTS;
                 _lastTimeStampSubsequent = subTS;
                 _lastProcessType = (int)App.Instance.Settings.LogProcessType;
-                ComputeLastExtractionData();
             }
 
             _tmrUpdate.Enabled = true;
