@@ -33,7 +33,9 @@ namespace OutlookAttachmentExtractor.Classes
                     }
                     catch (Exception ex)
                     {
+                        // the existing folder stays in use, nothing is copied into it
                         ErrorLog.Instance.Add(new ErrorLogItem(ex));
+                        return;
                     }
                 }
                 else
