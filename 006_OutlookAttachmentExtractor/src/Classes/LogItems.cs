@@ -236,7 +236,8 @@ namespace OutlookAttachmentExtractor.Classes
 
         public void Clear()
         {
-            HiddenLogEntries.Instance.AddRange(_lstProcessedItems.Select(p => p.LogId));
+            lock (_thisLock)
+                HiddenLogEntries.Instance.AddRange(_lstProcessedItems.Select(p => p.LogId));
         }
 
         protected string GetCountFormatted(string description)
