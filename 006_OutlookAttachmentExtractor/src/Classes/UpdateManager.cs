@@ -26,9 +26,9 @@ namespace OutlookAttachmentExtractor.Classes
         {
             try
             {
-                var webClient = new WebClient();
+                using var webClient = new WebClient();
 
-                var sr = new StreamReader(new MemoryStream(await webClient.DownloadDataTaskAsync(cURL)));
+                using var sr = new StreamReader(new MemoryStream(await webClient.DownloadDataTaskAsync(cURL)));
 
                 string strLine;
 
