@@ -18,7 +18,7 @@ namespace OutlookAttachmentExtractor.Classes
         public static DialogResult ShowInputDialog(ref string input, Rect rect)
         {
             var size = new Size(400, 100);
-            var inputBoxForm = new Form();
+            using var inputBoxForm = new Form();
             inputBoxForm.FormBorderStyle = FormBorderStyle.FixedToolWindow;
             inputBoxForm.ClientSize = size;
             inputBoxForm.Text = GlobalStrings.Vorschaudateiname;
