@@ -24,7 +24,7 @@ namespace OutlookAttachmentExtractor.Classes
             String newAppDir = Path.Combine(newBaseDir, AppData.AppNamePlusVersion);
 
             // eine temporäre Datei erzeugen, in die die Daten des Appdatenverzeichnisses komprimiert werden
-            String tempFile = System.IO.Path.GetTempFileName() + ".zip";
+            String tempFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".zip");
 
             // If there is no old data, nothing is copied and only the registry entry is updated.
             if (Directory.Exists(oldAppDir) == true)
@@ -38,6 +38,7 @@ namespace OutlookAttachmentExtractor.Classes
                 catch (Exception ex)
                 {
                     ErrorLog.Instance.Add(new ErrorLogItem(ex));
+                    File.Delete(tempFile);
                     System.Windows.Forms.MessageBox.Show(GlobalStrings.FehlerBeimErstellenDesZipArchivs + ": " + ex.Message);
                     // Each step returns false on error before the registry is touched, so the app
                     // keeps using the old location.
@@ -58,6 +59,7 @@ namespace OutlookAttachmentExtractor.Classes
                 catch (Exception ex)
                 {
                     ErrorLog.Instance.Add(new ErrorLogItem(ex));
+                    File.Delete(tempFile);
                     System.Windows.Forms.MessageBox.Show(GlobalStrings.FehlerBeimUmbenennenDesAltenAnwendungsdatenverzeichnisses + ": " + ex.Message);
                     return false;
                 }
@@ -71,6 +73,7 @@ namespace OutlookAttachmentExtractor.Classes
                 catch (Exception ex)
                 {
                     ErrorLog.Instance.Add(new ErrorLogItem(ex));
+                    File.Delete(tempFile);
                     System.Windows.Forms.MessageBox.Show(GlobalStrings.FehlerBeimErstellenDesNeuenAnwendungsdatenverzeichnisses + ": " + ex.Message);
                     return false;
                 }
@@ -103,6 +106,7 @@ namespace OutlookAttachmentExtractor.Classes
                 catch (Exception ex)
                 {
                     ErrorLog.Instance.Add(new ErrorLogItem(ex));
+                    File.Delete(tempFile);
                     System.Windows.Forms.MessageBox.Show(GlobalStrings.FehlerBeimKopierenDerAnwendungsdaten + ": " + ex.Message);
                     return false;
                 }
