@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace OAE.Tests
@@ -111,6 +112,29 @@ namespace OAE.Tests
 
             Assert.Equal(Data, File.ReadAllBytes(Path.Combine(output, "inner.pdf")));
             Assert.Empty(Directory.GetFileSystemEntries(temp));
+        }
+
+        [Fact]
+        public void Cancel_WhileAnotherProcessHoldsTheSlot_LeavesTheSlotAndItsRunAlone()
+        {
+            IPCInfo.CurrentProcess = IPCInfo.Processes.LinkEditor;
+            try
+            {
+                using (var progress = new OutlookAttachmentExtractor.frmCatchUpProgress())
+                using (var timer = new System.Windows.Forms.Timer { Interval = 300 })
+                {
+                    // Answers the demo message; a later tick, while the dialog waits, cancels.
+                    timer.Tick += (s, e) => (Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != progress && f.Modal) ?? progress)
+                        .Controls.OfType<Button>().First().PerformClick();
+                    timer.Start();
+                    progress.ShowDialog();
+                }
+                Assert.Equal((IPCInfo.Processes.LinkEditor, false), (IPCInfo.CurrentProcess, IPCInfo.CancelPostProcessing));
+            }
+            finally
+            {
+                IPCInfo.CurrentProcess = IPCInfo.Processes.None;
+            }
         }
 
         [Fact]

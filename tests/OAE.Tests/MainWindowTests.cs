@@ -123,6 +123,19 @@ namespace OAE.Tests
         }
 
         [Fact]
+        public void CloseToTray_ThenRestore_ChangesAreSavedAgain()
+        {
+            Options.Instance.CloseToTray = true;
+            using (var main = OpenMain("Alpha"))
+            {
+                main.Close();
+                F<ToolStripMenuItem>(main, "miRestore").PerformClick();
+                C<ComboBox>(main, "cbProcessingType").SelectedValue = LogItems.ProcessTypes.Subsequent;
+            }
+            Assert.Equal(LogItems.ProcessTypes.Subsequent, Settings.Load().LogProcessType);
+        }
+
+        [Fact]
         public void Options_EveryTabIsSavedToOptionsJson_AndShownAgain()
         {
             TestMailbox.ResetAppData();
@@ -225,6 +238,31 @@ namespace OAE.Tests
         }
 
         [Fact]
+        public void Restore_OfABackUpWithAnEmptyFolder_PutsEveryFileBack()
+        {
+            var zip = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".zip");
+            using (var main = OpenMain("Backed up"))
+            {
+                Directory.CreateDirectory(AppData.GetAppDataPath("empty"));
+                Assert.Equal(1, Answer(F<ToolStripMenuItem>(main, "btnBackupApplicationData").PerformClick, main, zip));
+                Directory.Delete(AppData.GetAppDataPath("empty"));
+                App.Instance.Profiles.List[0].Name = "Changed";
+                App.Instance.SaveProfiles();
+                try
+                {
+                    // The file dialog and the restart message; no error.
+                    Assert.Equal(2, Answer(F<ToolStripMenuItem>(main, "btnRestoreApplicationData").PerformClick, main, zip));
+                }
+                finally
+                {
+                    IPCInfo.ShutDownProcesses = false;
+                }
+            }
+            Assert.Equal("Backed up", Profiles.Load().List.Single().Name);
+            Assert.True(Directory.Exists(AppData.GetAppDataPath("empty")));
+        }
+
+        [Fact]
         public void WithoutLicence_ImportStopsAtTwoProfiles()
         {
             var csv = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
@@ -266,6 +304,20 @@ namespace OAE.Tests
 
         private static ProcessedItem Item(ProcessedItem.ItemProcessType type, ProcessedItem.ItemProcessStatus status, string profile, int daysAgo) =>
             new ProcessedItem { ProcessType = type, ProcessStatus = status, ProfileName = profile, ProcessedDate = DateTime.Now.AddDays(-daysAgo), ReceivedDate = DateTime.Now.AddDays(-daysAgo) };
+
+        [Fact]
+        public void LogUpdate_AfterANewEntry_ShowsItAsTheLastExtraction()
+        {
+            using (var main = OpenMain("Newest"))
+            {
+                var regular = new ProcessedItems(ProcessedItem.ItemProcessType.Regular);
+                regular.Add(Item(ProcessedItem.ItemProcessType.Regular, ProcessedItem.ItemProcessStatus.Success, "Newest", 0));
+                regular.Save(ProcessedItem.ItemProcessType.Regular);
+                // As the log timer's tick after a processor's run.
+                LogManager.Instance.CheckForUpdate();
+                Assert.EndsWith("[Newest]", F<ToolStripStatusLabel>(main, "lblStatusLastUse").Text);
+            }
+        }
 
         [Fact]
         public void LogList_FiltersByProcessType_SortsByColumn_AndHidesRemovedAndClearedEntries()
