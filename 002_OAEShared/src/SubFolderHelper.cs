@@ -85,10 +85,9 @@ namespace OAEShared
                 // Breadth-first expansion of this folder's tree: every newly found subfolder is
                 // added as NotYetRead and then picked up in a later round. Other folders, listed
                 // without their subfolders, are left as they are.
-                bool NotYetReadInTree(KeyValuePair<string, SubfolderReadStates> p) => p.Value == SubfolderReadStates.NotYetRead && (p.Key == folderPath || p.Key.StartsWith(folderPath + @"\", StringComparison.CurrentCultureIgnoreCase));
-                while (folderPathDict.Any(NotYetReadInTree))
+                while (folderPathDict.Any(p => IsNotYetReadInTree(p, folderPath)))
                 {
-                    var notYetLoadedFolders = folderPathDict.Where(NotYetReadInTree).Select(p => p.Key).ToList();
+                    var notYetLoadedFolders = folderPathDict.Where(p => IsNotYetReadInTree(p, folderPath)).Select(p => p.Key).ToList();
                     if (notYetLoadedFolders.Any())
                     {
                         foreach (var notYetLoadedFolder in notYetLoadedFolders)
@@ -104,6 +103,15 @@ namespace OAEShared
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// True for a folder of folderPath's tree, folderPath itself included, whose children have
+        /// not been listed yet.
+        /// </summary>
+        private static bool IsNotYetReadInTree(KeyValuePair<string, SubfolderReadStates> p, string folderPath)
+        {
+            return p.Value == SubfolderReadStates.NotYetRead && (p.Key == folderPath || p.Key.StartsWith(folderPath + @"\", StringComparison.CurrentCultureIgnoreCase));
         }
 
         private static void AddSubfoldersFromFolder(NameSpace nameSpace, string folderPath, Dictionary<string, SubfolderReadStates> folderPathDict)
@@ -248,10 +256,9 @@ namespace OAEShared
 
                 int i = 0;
                 // Only this folder's tree is expanded, as in AddFolder.
-                bool NotYetReadInTree(KeyValuePair<string, SubfolderReadStates> p) => p.Value == SubfolderReadStates.NotYetRead && (p.Key == folderPath || p.Key.StartsWith(folderPath + @"\", StringComparison.CurrentCultureIgnoreCase));
-                while (folderPathDict.Any(NotYetReadInTree))
+                while (folderPathDict.Any(p => IsNotYetReadInTree(p, folderPath)))
                 {
-                    var notYetLoadedFolders = folderPathDict.Where(NotYetReadInTree).Select(p => p.Key).ToList();
+                    var notYetLoadedFolders = folderPathDict.Where(p => IsNotYetReadInTree(p, folderPath)).Select(p => p.Key).ToList();
                     if (notYetLoadedFolders.Any())
                     {
                         foreach (var notYetLoadedFolder in notYetLoadedFolders)
