@@ -130,7 +130,7 @@ namespace OAE.Tests
             var (root, target, _) = Setup(false);
             var processed = TestMailbox.AddMail(root, "Mailbox/Inbox", "Done", DateTime.Now.AddSeconds(2), ("done.txt", Data));
             var ids = ProcessedIDs.Load();
-            ids.AddId("00000000" + BitConverter.ToString(Encoding.UTF8.GetBytes("Mailbox/Inbox/" + Path.GetFileName(processed))).Replace("-", ""), @"\\Mailbox\Inbox");
+            ids.AddId(TestMailbox.EntryId("Mailbox/Inbox", processed), @"\\Mailbox\Inbox");
             ids.Save();
             TestMailbox.AddMail(root, "Mailbox/Inbox", "Old", DateTime.Now.AddMinutes(-1), ("old.txt", Data));
             var profiles = Profiles.Load();

@@ -28,6 +28,14 @@ namespace OAE.Tests
             return new Outlook.Application().GetNamespace("MAPI").Folders["Mailbox"].Folders["Inbox"].Items[1];
         }
 
+        /// <summary>The same mail read through Redemption.</summary>
+        private static Redemption.RDOMail Rdo(Outlook.MailItem mail)
+        {
+            var session = Redemption.RedemptionLoader.new_RDOSession();
+            session.MAPIOBJECT = mail.Application.Session.MAPIOBJECT;
+            return session.GetMessageFromID(mail.EntryID);
+        }
+
         private static string NewFolder() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "oae-out-" + Guid.NewGuid().ToString("N"))).FullName;
 
         [Fact]
@@ -146,9 +154,7 @@ namespace OAE.Tests
         public void RedemptionOverloads_FollowTheSameRules()
         {
             var mail = OneMail(("scan.pdf", new byte[1500]));
-            var session = Redemption.RedemptionLoader.new_RDOSession();
-            session.MAPIOBJECT = mail.Application.Session.MAPIOBJECT;
-            var rdoMail = session.GetMessageFromID(mail.EntryID);
+            var rdoMail = Rdo(mail);
             var rdoAttachment = rdoMail.Attachments[1];
             var dir = NewFolder();
 
@@ -174,9 +180,7 @@ namespace OAE.Tests
         public void ReplaceByLinks_LeavesAMailWithTwoAttachmentsOfOneNameWhole()
         {
             var mail = OneMail(("a.txt", new byte[] { 1 }), ("a.txt", new byte[] { 2 }));
-            var session = Redemption.RedemptionLoader.new_RDOSession();
-            session.MAPIOBJECT = mail.Application.Session.MAPIOBJECT;
-            var rdoMail = session.GetMessageFromID(mail.EntryID);
+            var rdoMail = Rdo(mail);
 
             ExecutionManager.ProcessProfiles(rdoMail, new System.Collections.Generic.List<Profile>(), new System.Collections.Generic.Dictionary<string, string> { { "a.txt", NewFolder() + "/a.txt" } }, out string _);
             Assert.Equal(2, rdoMail.Attachments.Count);

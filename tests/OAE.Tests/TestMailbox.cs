@@ -48,6 +48,10 @@ namespace OAE.Tests
             return file;
         }
 
+        /// <summary>The EntryID the stand-in gives the mail file in folder (e.g. "Mailbox/Inbox").</summary>
+        public static string EntryId(string folder, string file) =>
+            "00000000" + BitConverter.ToString(System.Text.Encoding.UTF8.GetBytes(folder + "/" + Path.GetFileName(file))).Replace("-", "");
+
         /// <summary>A zip holding the folder entry "sub/" and the file "sub/a.txt" with the given data.</summary>
         public static byte[] ZipWithAFolder(byte[] data)
         {

@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using Xunit;
 
 namespace OAE.Tests
@@ -41,8 +40,6 @@ namespace OAE.Tests
             return ReceivedItems.Load(false).Items.ToArray();
         }
 
-        private static string Id(string folder, string file) => "00000000" + BitConverter.ToString(Encoding.UTF8.GetBytes(folder + "/" + Path.GetFileName(file))).Replace("-", "");
-
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
@@ -55,7 +52,7 @@ namespace OAE.Tests
                 TestMailbox.AddMail(root, "Mailbox/Inbox", "Without", DateTime.Now.AddSeconds(2));
             }));
 
-            Assert.Equal((Id("Mailbox/Inbox", with), @"\\Mailbox\Inbox"), (item.Id, item.FolderPath));
+            Assert.Equal((TestMailbox.EntryId("Mailbox/Inbox", with), @"\\Mailbox\Inbox"), (item.Id, item.FolderPath));
             Assert.NotEqual(0, IPCInfo.LastReceived);
         }
 
@@ -77,7 +74,7 @@ namespace OAE.Tests
                 archived = TestMailbox.AddMail(root, "Mailbox/Archive/2024", "Archived", DateTime.Now.AddSeconds(2), ("b.txt", new byte[] { 1 }));
             }));
 
-            Assert.Equal((Id("Mailbox/Archive/2024", archived), @"\\Mailbox\Archive\2024"), (item.Id, item.FolderPath));
+            Assert.Equal((TestMailbox.EntryId("Mailbox/Archive/2024", archived), @"\\Mailbox\Archive\2024"), (item.Id, item.FolderPath));
         }
 
         [Fact]
