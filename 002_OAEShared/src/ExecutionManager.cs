@@ -46,7 +46,7 @@ namespace OAEShared
         {
             ExecutionManager defaultProp = new ExecutionManager();
 
-            if (!this.ReadStateOption.Equals(defaultProp.ReadStateOption)) dictValues.Add(ColumnInfo.ProfileProperties.ExecutionReadStateOption, ((int)this.ReadStateOption).ToString() ?? "");
+            if (!this.ReadStateOption.Equals(defaultProp.ReadStateOption)) dictValues.Add(ColumnInfo.ProfileProperties.ExecutionReadStateOption, ((int)this.ReadStateOption).ToString());
             if (!this.RunProgram.Equals(defaultProp.RunProgram)) dictValues.Add(ColumnInfo.ProfileProperties.ExecutionRunProgram, Importer.GetBoolAsString(this.RunProgram));
             if (!string.Equals(this.ProgramFilename, defaultProp.ProgramFilename)) dictValues.Add(ColumnInfo.ProfileProperties.ExecutionProgramFilename, this.ProgramFilename);
             if (!this.MoveEmail.Equals(defaultProp.MoveEmail)) dictValues.Add(ColumnInfo.ProfileProperties.ExecutionMoveEmail, Importer.GetBoolAsString(this.MoveEmail));
