@@ -155,9 +155,8 @@ namespace OAEShared
             // ProcessedDate starts at creation time and drives the retention cut-off in
             // ProcessedItems.Save.
             this.ProcessedDate = DateTime.Now;
-            var g = Guid.NewGuid();
             // Each record gets its own LogId, so copies made with ShallowCopy share it.
-            this.LogId = g;
+            this.LogId = Guid.NewGuid();
             this.ProfileId = Guid.Empty;
             this.AttachmentReplaced = false;
         }
