@@ -190,7 +190,7 @@ namespace OAEShared
             try
             {
                 // Entries that are not a Folder add no node.
-                if ((folders[index] as Folder) is Folder folder)
+                if (folders[index] is Folder folder)
                 {
                     // Root nodes show the full FolderPath and child nodes show only the Name.
                     // AddChildNodesO and AddChildNodesRDO rebuild the lookup path from node texts
@@ -282,7 +282,7 @@ namespace OAEShared
                 {
                     // FolderPath needs RDOFolder2. A store whose root folder is not one is skipped
                     // without adding a node.
-                    if ((stores[index].IPMRootFolder as RDOFolder2) is RDOFolder2 folder)
+                    if (stores[index].IPMRootFolder is RDOFolder2 folder)
                     {
                         var node = parentNode.Add(folder.FolderPath);
                         if (folder.Folders.Count > 0)
@@ -315,7 +315,7 @@ namespace OAEShared
             {
                 if (property == FolderProperties.Path)
                 {
-                    if ((folders[index] as RDOFolder2) is RDOFolder2 folder)
+                    if (folders[index] is RDOFolder2 folder)
                     {
                         var node = parentNode.Add(folder.FolderPath);
                         if (folder.Folders.Count > 0)
