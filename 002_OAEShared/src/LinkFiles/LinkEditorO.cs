@@ -27,7 +27,7 @@ namespace OAEShared.LinkFiles
                     if (emails != null)
                     {
                         // Only emails here:
-                        emails = emails.Restrict(@"@SQL=""http://schemas.microsoft.com/mapi/proptag/0x001a001e"" = 'IPM' or ""http://schemas.microsoft.com/mapi/proptag/0x001a001e"" Like 'IPM.Note%' or ""http://schemas.microsoft.com/mapi/proptag/0x001a001e"" Like 'IPM.Mail%'");
+                        emails = emails.Restrict(OutlookHelper.cMessageClassFilterO);
 
                         // Only within time period:
                         if (_editingInfo.Period.LimitPeriod)
@@ -181,7 +181,7 @@ namespace OAEShared.LinkFiles
                     if (emails != null)
                     {
                         // Only emails here:
-                        emails = emails.Restrict(@"@SQL=""http://schemas.microsoft.com/mapi/proptag/0x001a001e"" = 'IPM' or ""http://schemas.microsoft.com/mapi/proptag/0x001a001e"" Like 'IPM.Note%' or ""http://schemas.microsoft.com/mapi/proptag/0x001a001e"" Like 'IPM.Mail%'");
+                        emails = emails.Restrict(OutlookHelper.cMessageClassFilterO);
 
                         // Only within time period:
                         if (_editingInfo.Period.LimitPeriod)
