@@ -273,7 +273,7 @@ namespace OAEShared
                 && Options.Instance.RemovePrefixesOfSubjectsUsedForFolderNames)
             {
                 // remove 'Re: ' and others
-                var testUnwantedSubjectPrefixes =
+                var unwantedSubjectPrefixes =
                     (from p in Options.Instance.UnwantedSubjectPrefixes.Replace(':', '_').Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
                      select p.Trim()).ToList();
 
@@ -283,7 +283,7 @@ namespace OAEShared
                 do
                 {
                     lastCleanedUpString = result;
-                    foreach (string unwantedPrefix in testUnwantedSubjectPrefixes)
+                    foreach (string unwantedPrefix in unwantedSubjectPrefixes)
                     {
                         if (result.StartsWith(unwantedPrefix, StringComparison.CurrentCultureIgnoreCase))
                         {
