@@ -454,7 +454,7 @@ namespace OAEShared
           File.SetLastAccessTime(processedItem.AttachmentPath, processedItem.ReceivedDate);
         }
 
-        if (lastModfiedDate.HasValue) // 上書きしない場合はここを通らない
+        if (lastModfiedDate.HasValue) // only set when an existing file is overwritten
         {
           File.SetLastWriteTime(processedItem.AttachmentPath, lastModfiedDate.Value);
         }
