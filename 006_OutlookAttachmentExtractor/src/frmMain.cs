@@ -104,8 +104,8 @@ namespace OutlookAttachmentExtractor
             FillLvProfiles();
 
             cbProcessingType.DataSource = ProcessTypeItem.GetValues();
-            cbProcessingType.DisplayMember = "Display";
-            cbProcessingType.ValueMember = "Value";
+            cbProcessingType.DisplayMember = ProcessTypeItem.DisplayMember;
+            cbProcessingType.ValueMember = ProcessTypeItem.ValueMember;
             // Setting SelectedValue raises SelectedIndexChanged. _loading keeps that from saving
             // or rechecking the log.
             cbProcessingType.SelectedValue = App.Instance.Settings.LogProcessType;
