@@ -92,20 +92,20 @@ namespace OutlookAttachmentExtractor.Forms
             chkPreserveLastModifiedDate.Checked = p.StorageManager.PreserveLastModifiedDate;
             chkPreserveLastAccessedDate.Checked = p.StorageManager.PreserveLastAccessedDate;
 
-            ExecutionManager x = p.ExecutionManager;
-            cboReadState.SelectedIndex = (int)x.ReadStateOption;
-            chkRunProgram.Checked = x.RunProgram;
-            tbProgramFilename.Text = x.ProgramFilename;
-            tbProgramParameter.Text = x.ProgramParameter;
-            chkProgramHidden.Checked = x.ProgramHidden;
-            chkMoveEmail.Checked = x.MoveEmail;
-            _newEmailFolder = x.NewEmailFolder;
+            ExecutionManager execution = p.ExecutionManager;
+            cboReadState.SelectedIndex = (int)execution.ReadStateOption;
+            chkRunProgram.Checked = execution.RunProgram;
+            tbProgramFilename.Text = execution.ProgramFilename;
+            tbProgramParameter.Text = execution.ProgramParameter;
+            chkProgramHidden.Checked = execution.ProgramHidden;
+            chkMoveEmail.Checked = execution.MoveEmail;
+            _newEmailFolder = execution.NewEmailFolder;
             tbNewEmailFolder.Text = (_newEmailFolder ?? "").ReplaceEntitiesWithSlashes();
-            chkForward.Checked = x.ForwardItems.Active;
-            chkReplaceExtractedAttachments.Checked = x.ReplaceExtractedAttachments;
-            nudReplacementPostponement.Value = x.ReplacementPostponement;
-            chkPlaySound.Checked = x.PlaySound;
-            tbSoundFilename.Text = x.SoundFilename;
+            chkForward.Checked = execution.ForwardItems.Active;
+            chkReplaceExtractedAttachments.Checked = execution.ReplaceExtractedAttachments;
+            nudReplacementPostponement.Value = execution.ReplacementPostponement;
+            chkPlaySound.Checked = execution.PlaySound;
+            tbSoundFilename.Text = execution.SoundFilename;
 
             ZipManager z = p.ZipManager;
             chkUnpackZipArchives.Checked = z.UnpackZipArchives;
@@ -336,19 +336,19 @@ namespace OutlookAttachmentExtractor.Forms
             p.StorageManager.PreserveLastModifiedDate = chkPreserveLastModifiedDate.Checked;
             p.StorageManager.PreserveLastAccessedDate = chkPreserveLastAccessedDate.Checked;
 
-            ExecutionManager x = p.ExecutionManager;
-            x.ReadStateOption = (ExecutionManager.ReadStateOptions)cboReadState.SelectedIndex;
-            x.RunProgram = chkRunProgram.Checked;
-            x.ProgramFilename = tbProgramFilename.Text;
-            x.ProgramParameter = tbProgramParameter.Text;
-            x.ProgramHidden = chkProgramHidden.Checked;
-            x.MoveEmail = chkMoveEmail.Checked;
-            x.NewEmailFolder = _newEmailFolder;
-            x.ForwardItems.Active = chkForward.Checked;
-            x.ReplaceExtractedAttachments = chkReplaceExtractedAttachments.Checked;
-            x.ReplacementPostponement = (int)nudReplacementPostponement.Value;
-            x.PlaySound = chkPlaySound.Checked;
-            x.SoundFilename = tbSoundFilename.Text;
+            ExecutionManager execution = p.ExecutionManager;
+            execution.ReadStateOption = (ExecutionManager.ReadStateOptions)cboReadState.SelectedIndex;
+            execution.RunProgram = chkRunProgram.Checked;
+            execution.ProgramFilename = tbProgramFilename.Text;
+            execution.ProgramParameter = tbProgramParameter.Text;
+            execution.ProgramHidden = chkProgramHidden.Checked;
+            execution.MoveEmail = chkMoveEmail.Checked;
+            execution.NewEmailFolder = _newEmailFolder;
+            execution.ForwardItems.Active = chkForward.Checked;
+            execution.ReplaceExtractedAttachments = chkReplaceExtractedAttachments.Checked;
+            execution.ReplacementPostponement = (int)nudReplacementPostponement.Value;
+            execution.PlaySound = chkPlaySound.Checked;
+            execution.SoundFilename = tbSoundFilename.Text;
 
             ZipManager z = p.ZipManager;
             z.UnpackZipArchives = chkUnpackZipArchives.Checked;
