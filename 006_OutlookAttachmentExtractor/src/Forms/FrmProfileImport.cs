@@ -164,7 +164,7 @@ namespace OutlookAttachmentExtractor.Forms
         {
             Boolean bValidCell = e.RowIndex != -1 && e.ColumnIndex != -1;
             DataGridView dataGridView = sender as DataGridView;
-            if ((dataGridView.Columns[e.ColumnIndex] as DataGridViewColumn) is DataGridViewComboBoxColumn && bValidCell)
+            if (dataGridView.Columns[e.ColumnIndex] is DataGridViewComboBoxColumn && bValidCell)
             {
                 dataGridView.BeginEdit(true);
                 ((ComboBox)dataGridView.EditingControl).DroppedDown = true;
