@@ -34,11 +34,11 @@ namespace OutlookAttachmentExtractor.Classes
                     .Union(ProcessedItems.Load(false, ProcessedItem.ItemProcessType.Subsequent).Items)
                     .Select(p => p.LogId);
 
-                var cUnion = new HashSet<Guid>(logGuids);
+                var existingLogIds = new HashSet<Guid>(logGuids);
 
                 // Drops hidden ids whose log entry no longer appears among regular or subsequent
                 // processed items, so the stored set only keeps existing entries.
-                hle.HashSet.RemoveWhere(hleGuid => !cUnion.Contains(hleGuid));
+                hle.HashSet.RemoveWhere(hleGuid => !existingLogIds.Contains(hleGuid));
 
                 hle.Save();
             }
