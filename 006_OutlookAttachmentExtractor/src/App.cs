@@ -28,29 +28,29 @@ namespace OutlookAttachmentExtractor {
 
       private App() {
          try {
-            String strPath = "";
+            String arguments = "";
 
             //Registrieren von redemption.dll bzw. redemption64.dll
 
             if (File.Exists(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Redemption.dll"))) {
                // regsvr32 runs with /s to register silently; if neither DLL exists it is not run.
-               strPath = "/s \"" + Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Redemption.dll") + "\"";
+               arguments = "/s \"" + Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Redemption.dll") + "\"";
             } else if (File.Exists(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Redemption64.dll"))) {
-               strPath = "/s \"" + Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Redemption64.dll") + "\"";
+               arguments = "/s \"" + Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Redemption64.dll") + "\"";
             }
 
             Process ps = new Process {
                StartInfo =
                {
                   FileName = "regsvr32.exe",
-                  Arguments = strPath,
+                  Arguments = arguments,
                   UseShellExecute = false,
                   CreateNoWindow = true,
                   RedirectStandardOutput = true
                }
             };
 
-            if (strPath != "") {
+            if (arguments != "") {
                ps.Start();
                ps.WaitForExit();
             }
