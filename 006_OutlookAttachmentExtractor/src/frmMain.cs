@@ -1237,10 +1237,10 @@ namespace OutlookAttachmentExtractor
                 {
                     Cursor = Cursors.Default;
                 }
-                string tragetPath = AppData.GetAppDataBaseDirectory();
+                string targetPath = AppData.GetAppDataBaseDirectory();
                 // An empty base directory resolves to the current directory. A separator is
                 // appended so the StartsWith check below needs a full path segment to match.
-                string targetRoot = System.IO.Path.GetFullPath(string.IsNullOrEmpty(tragetPath) ? "." : tragetPath);
+                string targetRoot = System.IO.Path.GetFullPath(string.IsNullOrEmpty(targetPath) ? "." : targetPath);
                 if (!targetRoot.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) && !targetRoot.EndsWith(System.IO.Path.AltDirectorySeparatorChar.ToString()))
                     targetRoot += System.IO.Path.DirectorySeparatorChar;
                 using (System.IO.Compression.ZipArchive archive = System.IO.Compression.ZipFile.OpenRead(dlgOpenFile.FileName))
