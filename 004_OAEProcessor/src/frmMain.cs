@@ -483,10 +483,7 @@ namespace OAEProcessor
 											var zipArchiveName = "";
 											if (profile.ZipManager.StoreZipArchive)
 											{
-												if (!ProcessAttachment(processedProfiles, savedAttachments, processedItem))
-												{
-												}
-												else
+												if (ProcessAttachment(processedProfiles, savedAttachments, processedItem))
 												{
 													attachmentSaved = true;
 
@@ -514,10 +511,7 @@ namespace OAEProcessor
 												}
 											}
 
-											if (!profile.ZipManager.OpenArchive(outlookAttachment))
-											{
-											}
-											else
+											if (profile.ZipManager.OpenArchive(outlookAttachment))
 											{
 												try
 												{
@@ -579,10 +573,7 @@ namespace OAEProcessor
 										}
 										else
 										{
-											if (!ProcessAttachment(processedProfiles, savedAttachments, processedItem))
-											{
-											}
-											else
+											if (ProcessAttachment(processedProfiles, savedAttachments, processedItem))
 											{
 												attachmentSaved = true;
 
@@ -899,10 +890,7 @@ namespace OAEProcessor
 										var zipArchiveName = "";
 										if (profile.ZipManager.StoreZipArchive)
 										{
-											if (!ProcessAttachment(processedProfiles, savedAttachments, processedItem))
-											{
-											}
-											else
+											if (ProcessAttachment(processedProfiles, savedAttachments, processedItem))
 											{
 												attachmentSaved = true;
 
@@ -919,10 +907,7 @@ namespace OAEProcessor
 											}
 										}
 
-										if (!profile.ZipManager.OpenArchive(rdoAttachment))
-										{
-										}
-										else
+										if (profile.ZipManager.OpenArchive(rdoAttachment))
 										{
 											try
 											{
@@ -974,10 +959,7 @@ namespace OAEProcessor
 									}
 									else
 									{
-										if (!ProcessAttachment(processedProfiles, savedAttachments, processedItem))
-										{
-										}
-										else
+										if (ProcessAttachment(processedProfiles, savedAttachments, processedItem))
 										{
 											attachmentSaved = true;
 
