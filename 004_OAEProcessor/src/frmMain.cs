@@ -1071,7 +1071,7 @@ namespace OAEProcessor
 				result = FileWriter.Save(processedItem);
 			}
 
-			// An item whose file already exists is neither logged here nor recorded in
+			// An item that no profile filter matched is neither logged here nor recorded in
 			// savedAttachments, so the caller's fallback loop later logs that attachment with an
 			// empty profile.
 			if (processedItem.ProcessStatus != ProcessedItem.ItemProcessStatus.NoMatch)
