@@ -1042,8 +1042,7 @@ namespace OAEProcessor
 
 		/// <summary>
 		/// Returns whether FileWriter saved the item. With UseExtraThread the save runs on an STA
-		/// thread and Join waits at most 60 s; if the save has not finished by then, this method
-		/// goes on with result still false.
+		/// thread and Join waits until the save has finished.
 		/// </summary>
 		private bool ProcessAttachment(List<Profile> executionList, List<object> savedAttachments, ProcessedItem processedItem)
 		{
