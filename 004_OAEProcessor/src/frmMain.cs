@@ -483,10 +483,7 @@ namespace OAEProcessor
 											var zipArchiveName = "";
 											if (profile.ZipManager.StoreZipArchive)
 											{
-												if (!ProcessAttachment(processedProfiles, savedAttachments, processedItem))
-												{
-												}
-												else
+												if (ProcessAttachment(processedProfiles, savedAttachments, processedItem))
 												{
 													attachmentSaved = true;
 
@@ -514,10 +511,7 @@ namespace OAEProcessor
 												}
 											}
 
-											if (!profile.ZipManager.OpenArchive(outlookAttachment))
-											{
-											}
-											else
+											if (profile.ZipManager.OpenArchive(outlookAttachment))
 											{
 												try
 												{
@@ -579,10 +573,7 @@ namespace OAEProcessor
 										}
 										else
 										{
-											if (!ProcessAttachment(processedProfiles, savedAttachments, processedItem))
-											{
-											}
-											else
+											if (ProcessAttachment(processedProfiles, savedAttachments, processedItem))
 											{
 												attachmentSaved = true;
 
@@ -899,10 +890,7 @@ namespace OAEProcessor
 										var zipArchiveName = "";
 										if (profile.ZipManager.StoreZipArchive)
 										{
-											if (!ProcessAttachment(processedProfiles, savedAttachments, processedItem))
-											{
-											}
-											else
+											if (ProcessAttachment(processedProfiles, savedAttachments, processedItem))
 											{
 												attachmentSaved = true;
 
@@ -919,10 +907,7 @@ namespace OAEProcessor
 											}
 										}
 
-										if (!profile.ZipManager.OpenArchive(rdoAttachment))
-										{
-										}
-										else
+										if (profile.ZipManager.OpenArchive(rdoAttachment))
 										{
 											try
 											{
@@ -974,10 +959,7 @@ namespace OAEProcessor
 									}
 									else
 									{
-										if (!ProcessAttachment(processedProfiles, savedAttachments, processedItem))
-										{
-										}
-										else
+										if (ProcessAttachment(processedProfiles, savedAttachments, processedItem))
 										{
 											attachmentSaved = true;
 
@@ -1060,8 +1042,7 @@ namespace OAEProcessor
 
 		/// <summary>
 		/// Returns whether FileWriter saved the item. With UseExtraThread the save runs on an STA
-		/// thread and Join waits at most 60 s; if the save has not finished by then, this method
-		/// goes on with result still false.
+		/// thread and Join waits until the save has finished.
 		/// </summary>
 		private bool ProcessAttachment(List<Profile> executionList, List<object> savedAttachments, ProcessedItem processedItem)
 		{
@@ -1089,7 +1070,7 @@ namespace OAEProcessor
 				result = FileWriter.Save(processedItem);
 			}
 
-			// An item whose file already exists is neither logged here nor recorded in
+			// An item that no profile filter matched is neither logged here nor recorded in
 			// savedAttachments, so the caller's fallback loop later logs that attachment with an
 			// empty profile.
 			if (processedItem.ProcessStatus != ProcessedItem.ItemProcessStatus.NoMatch)
