@@ -402,12 +402,12 @@ namespace OAEPostProcessor
                                     if (ProcessAttachment(dummyItem, executionList, savedAttachments))
                                     {
                                         savedAnAttachment = true;
-                                        // Only top-level attachments (EmbeddingType 0) go into the
+                                        // Only top-level attachments (NotEmbedded) go into the
                                         // replacement map. It is keyed by file name, so with
                                         // duplicate names the first stored path wins, across
                                         // profiles too.
                                         if (profile.ExecutionManager.GetReplaceExtractedAttachments(attachmentSet.Email.ReceivedTime)
-                                            && (attachmentSet.EmbeddingType == 0)
+                                            && (attachmentSet.EmbeddingType == EmailAttachmentSetO.EmbeddingTypes.NotEmbedded)
                                             && !replaceAttachments.ContainsKey(osAttachment.FileName))
                                         {
                                             replaceAttachments.Add(osAttachment.FileName, dummyItem.AttachmentPath);
@@ -492,7 +492,7 @@ namespace OAEPostProcessor
                                 {
                                     savedAnAttachment = true;
                                     if (profile.ExecutionManager.GetReplaceExtractedAttachments(attachmentSet.Email.ReceivedTime)
-                                        && (attachmentSet.EmbeddingType == 0)
+                                        && (attachmentSet.EmbeddingType == EmailAttachmentSetO.EmbeddingTypes.NotEmbedded)
                                         && !replaceAttachments.ContainsKey(osAttachment.FileName))
                                     {
                                         replaceAttachments.Add(osAttachment.FileName, dummyItem.AttachmentPath);
@@ -936,7 +936,7 @@ namespace OAEPostProcessor
                                     {
                                         savedAnAttachment = true;
                                         if (profile.ExecutionManager.GetReplaceExtractedAttachments(attachmentSet.Email.ReceivedTime)
-                                            && (attachmentSet.EmbeddingType == 0)
+                                            && (attachmentSet.EmbeddingType == EmailAttachmentSetRDO.EmbeddingTypes.NotEmbedded)
                                             && !replaceAttachments.ContainsKey(rdoAttachment.FileName))
                                         {
                                             replaceAttachments.Add(rdoAttachment.FileName, dummyItem.AttachmentPath);
@@ -997,7 +997,7 @@ namespace OAEPostProcessor
                                 {
                                     savedAnAttachment = true;
                                     if (profile.ExecutionManager.GetReplaceExtractedAttachments(attachmentSet.Email.ReceivedTime)
-                                        && (attachmentSet.EmbeddingType == 0)
+                                        && (attachmentSet.EmbeddingType == EmailAttachmentSetRDO.EmbeddingTypes.NotEmbedded)
                                         && !replaceAttachments.ContainsKey(rdoAttachment.FileName))
                                     {
                                         replaceAttachments.Add(rdoAttachment.FileName, dummyItem.AttachmentPath);
