@@ -371,7 +371,7 @@ namespace OAEPostProcessor
 
                             // One record per attachment and profile: an attachment matched by two
                             // profiles yields two records.
-                            var dummyItem = new ProcessedItem()
+                            var processedItem = new ProcessedItem()
                             {
                                 ProcessType = ProcessedItem.ItemProcessType.Subsequent,
                                 SenderAddress = OAEShared.MailWrapper.GetSenderSMTPAddress(attachmentSet.Email),
@@ -399,7 +399,7 @@ namespace OAEPostProcessor
                                 if (profile.ZipManager.StoreZipArchive)
                                 {
                                     // Store ZIP archive
-                                    if (ProcessAttachment(dummyItem, executionList, savedAttachments))
+                                    if (ProcessAttachment(processedItem, executionList, savedAttachments))
                                     {
                                         savedAnAttachment = true;
                                         // Only top-level attachments (NotEmbedded) go into the
@@ -410,18 +410,18 @@ namespace OAEPostProcessor
                                             && (attachmentSet.EmbeddingType == EmailAttachmentSetO.EmbeddingTypes.NotEmbedded)
                                             && !replaceAttachments.ContainsKey(osAttachment.FileName))
                                         {
-                                            replaceAttachments.Add(osAttachment.FileName, dummyItem.AttachmentPath);
+                                            replaceAttachments.Add(osAttachment.FileName, processedItem.AttachmentPath);
                                         }
                                     }
                                     // Once any item of this mail fails, this stays true for the
                                     // rest of the mail.
-                                    cancelExecution = cancelExecution || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
+                                    cancelExecution = cancelExecution || (processedItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
                                     if (!cancelExecution)
                                     {
                                         // The name is taken only while nothing has failed;
                                         // otherwise it is worked out again below in MailZip mode.
                                         // A stored path ending in "invoices.zip" gives "invoices".
-                                        zipArchiveName = System.IO.Path.GetFileNameWithoutExtension(dummyItem.AttachmentPath);
+                                        zipArchiveName = System.IO.Path.GetFileNameWithoutExtension(processedItem.AttachmentPath);
                                     }
                                 }
 
@@ -439,15 +439,15 @@ namespace OAEPostProcessor
                                             // unchanged. Mail and attachment are set again because
                                             // CleanUpComObjects has been called on the original if
                                             // it was recorded.
-                                            dummyItem = dummyItem.ShallowCopy();
-                                            dummyItem.EMail = attachmentSet.Email;
-                                            dummyItem.Attachment = osAttachment;
+                                            processedItem = processedItem.ShallowCopy();
+                                            processedItem.EMail = attachmentSet.Email;
+                                            processedItem.Attachment = osAttachment;
 
                                             if (String.IsNullOrEmpty(zipArchiveName))
                                             {
                                                 // Gives the name the archive would get, without
                                                 // saving it.
-                                                zipArchiveName = System.IO.Path.GetFileNameWithoutExtension(OAEShared.FileWriter.GetAttachmentPath(dummyItem));
+                                                zipArchiveName = System.IO.Path.GetFileNameWithoutExtension(OAEShared.FileWriter.GetAttachmentPath(processedItem));
                                             }
                                         }
 
@@ -465,18 +465,18 @@ namespace OAEPostProcessor
                                             // A new copy is made for each entry because each
                                             // record is added to the processed lists. Reusing one
                                             // object would overwrite the earlier records.
-                                            dummyItem = dummyItem.ShallowCopy();
-                                            dummyItem.EMail = attachmentSet.Email;
-                                            dummyItem.Attachment = osAttachment;
+                                            processedItem = processedItem.ShallowCopy();
+                                            processedItem.EMail = attachmentSet.Email;
+                                            processedItem.Attachment = osAttachment;
                                             // For example, "data.zip" and "a\b.pdf" give
                                             // "data.zip\a\b.pdf".
-                                            dummyItem.OriginalAttachmentName = System.IO.Path.Combine(osAttachment.FileName, archiveEntry.FileName);
-                                            dummyItem.ZipEntry = archiveEntry;
-                                            dummyItem.ZipArchiveName = zipArchiveEntryName;
+                                            processedItem.OriginalAttachmentName = System.IO.Path.Combine(osAttachment.FileName, archiveEntry.FileName);
+                                            processedItem.ZipEntry = archiveEntry;
+                                            processedItem.ZipArchiveName = zipArchiveEntryName;
 
                                             // "|=" keeps the flag true once any entry was saved.
-                                            savedAnAttachment |= ProcessAttachment(dummyItem, executionList, savedAttachments);
-                                            cancelExecution = cancelExecution || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
+                                            savedAnAttachment |= ProcessAttachment(processedItem, executionList, savedAttachments);
+                                            cancelExecution = cancelExecution || (processedItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
                                         }
                                     }
                                     finally
@@ -488,17 +488,17 @@ namespace OAEPostProcessor
                             }
                             else
                             {
-                                if (ProcessAttachment(dummyItem, executionList, savedAttachments))
+                                if (ProcessAttachment(processedItem, executionList, savedAttachments))
                                 {
                                     savedAnAttachment = true;
                                     if (profile.ExecutionManager.GetReplaceExtractedAttachments(attachmentSet.Email.ReceivedTime)
                                         && (attachmentSet.EmbeddingType == EmailAttachmentSetO.EmbeddingTypes.NotEmbedded)
                                         && !replaceAttachments.ContainsKey(osAttachment.FileName))
                                     {
-                                        replaceAttachments.Add(osAttachment.FileName, dummyItem.AttachmentPath);
+                                        replaceAttachments.Add(osAttachment.FileName, processedItem.AttachmentPath);
                                     }
                                 }
-                                cancelExecution = cancelExecution || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
+                                cancelExecution = cancelExecution || (processedItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
                             }
                         }
                         // Advances once per attachment, however many profiles handled it. The
@@ -905,7 +905,7 @@ namespace OAEPostProcessor
 
                         foreach (OAEShared.Profile profile in validProfiles)
                         {
-                            var dummyItem = new ProcessedItem()
+                            var processedItem = new ProcessedItem()
                             {
                                 ProcessType = ProcessedItem.ItemProcessType.Subsequent,
                                 SenderAddress = OAEShared.MailWrapper.GetSenderSMTPAddress(attachmentSet.Email),
@@ -932,20 +932,20 @@ namespace OAEPostProcessor
                                 if (profile.ZipManager.StoreZipArchive)
                                 {
                                     // Store ZIP archive
-                                    if (ProcessAttachment(dummyItem, executionList, savedAttachments))
+                                    if (ProcessAttachment(processedItem, executionList, savedAttachments))
                                     {
                                         savedAnAttachment = true;
                                         if (profile.ExecutionManager.GetReplaceExtractedAttachments(attachmentSet.Email.ReceivedTime)
                                             && (attachmentSet.EmbeddingType == EmailAttachmentSetRDO.EmbeddingTypes.NotEmbedded)
                                             && !replaceAttachments.ContainsKey(rdoAttachment.FileName))
                                         {
-                                            replaceAttachments.Add(rdoAttachment.FileName, dummyItem.AttachmentPath);
+                                            replaceAttachments.Add(rdoAttachment.FileName, processedItem.AttachmentPath);
                                         }
                                     }
-                                    cancelProcessing = cancelProcessing || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
+                                    cancelProcessing = cancelProcessing || (processedItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
                                     if (!cancelProcessing)
                                     {
-                                        zipArchiveName = System.IO.Path.GetFileNameWithoutExtension(dummyItem.AttachmentPath);
+                                        zipArchiveName = System.IO.Path.GetFileNameWithoutExtension(processedItem.AttachmentPath);
                                     }
                                 }
                                 if (profile.ZipManager.OpenArchive(rdoAttachment))
@@ -955,13 +955,13 @@ namespace OAEPostProcessor
                                     {
                                         if (profile.ZipManager.ZIPArchiveNameToUse == OAEShared.ZipManager.ZIPArchiveNames.DynamicName)
                                         {
-                                            dummyItem = dummyItem.ShallowCopy();
-                                            dummyItem.EMailRDO = attachmentSet.Email;
-                                            dummyItem.AttachmentRDO = rdoAttachment;
+                                            processedItem = processedItem.ShallowCopy();
+                                            processedItem.EMailRDO = attachmentSet.Email;
+                                            processedItem.AttachmentRDO = rdoAttachment;
 
                                             if (String.IsNullOrEmpty(zipArchiveName))
                                             {
-                                                zipArchiveName = System.IO.Path.GetFileNameWithoutExtension(OAEShared.FileWriter.GetAttachmentPath(dummyItem));
+                                                zipArchiveName = System.IO.Path.GetFileNameWithoutExtension(OAEShared.FileWriter.GetAttachmentPath(processedItem));
                                             }
                                         }
 
@@ -973,16 +973,16 @@ namespace OAEPostProcessor
 
                                         foreach (var archiveEntry in profile.ZipManager.GetValidEntries().Where(z => !z.IsDirectory))
                                         {
-                                            dummyItem = dummyItem.ShallowCopy();
-                                            dummyItem.EMailRDO = attachmentSet.Email;
-                                            dummyItem.AttachmentRDO = rdoAttachment;
-                                            dummyItem.OriginalAttachmentName = System.IO.Path.Combine(rdoAttachment.FileName, archiveEntry.FileName);
-                                            dummyItem.ZipEntry = archiveEntry;
-                                            dummyItem.ZipArchiveName = zipArchiveEntryName;
+                                            processedItem = processedItem.ShallowCopy();
+                                            processedItem.EMailRDO = attachmentSet.Email;
+                                            processedItem.AttachmentRDO = rdoAttachment;
+                                            processedItem.OriginalAttachmentName = System.IO.Path.Combine(rdoAttachment.FileName, archiveEntry.FileName);
+                                            processedItem.ZipEntry = archiveEntry;
+                                            processedItem.ZipArchiveName = zipArchiveEntryName;
 
 
-                                            savedAnAttachment |= ProcessAttachment(dummyItem, executionList, savedAttachments);
-                                            cancelProcessing = cancelProcessing || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
+                                            savedAnAttachment |= ProcessAttachment(processedItem, executionList, savedAttachments);
+                                            cancelProcessing = cancelProcessing || (processedItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
                                         }
                                     }
                                     finally
@@ -993,17 +993,17 @@ namespace OAEPostProcessor
                             }
                             else
                             {
-                                if (ProcessAttachment(dummyItem, executionList, savedAttachments))
+                                if (ProcessAttachment(processedItem, executionList, savedAttachments))
                                 {
                                     savedAnAttachment = true;
                                     if (profile.ExecutionManager.GetReplaceExtractedAttachments(attachmentSet.Email.ReceivedTime)
                                         && (attachmentSet.EmbeddingType == EmailAttachmentSetRDO.EmbeddingTypes.NotEmbedded)
                                         && !replaceAttachments.ContainsKey(rdoAttachment.FileName))
                                     {
-                                        replaceAttachments.Add(rdoAttachment.FileName, dummyItem.AttachmentPath);
+                                        replaceAttachments.Add(rdoAttachment.FileName, processedItem.AttachmentPath);
                                     }
                                 }
-                                cancelProcessing = cancelProcessing || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
+                                cancelProcessing = cancelProcessing || (processedItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
                             }
                         }
                         _progressValue++;
