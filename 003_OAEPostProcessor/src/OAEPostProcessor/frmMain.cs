@@ -342,10 +342,10 @@ namespace OAEPostProcessor
                 return;
             }
 
-            EmailAttachmentSetsO email = new EmailAttachmentSetsO(outlookMailItem, folderPath, outlookApplication);
+            EmailAttachmentSetsO emailSet = new EmailAttachmentSetsO(outlookMailItem, folderPath, outlookApplication);
             // Has keys for all _profiles. It is only indexed below for profiles with
             // SaveAllAttachments.
-            Dictionary<Guid, string> commonFolderPath = email.GetCommonFolderPath(_profiles);
+            Dictionary<Guid, string> commonFolderPath = emailSet.GetCommonFolderPath(_profiles);
             bool isValid = false;
             bool savedAnAttachment = false;
             bool cancelExecution = false;
@@ -358,7 +358,7 @@ namespace OAEPostProcessor
 
             try
             {
-                foreach (EmailAttachmentSetO attachmentSet in email.Items)
+                foreach (EmailAttachmentSetO attachmentSet in emailSet.Items)
                 {
                     foreach (Microsoft.Office.Interop.Outlook.Attachment osAttachment in attachmentSet.Attachments)
                     {
@@ -511,7 +511,7 @@ namespace OAEPostProcessor
                 }
 
                 // embedded messages an inline objects
-                foreach (var set in email.Items)
+                foreach (var set in emailSet.Items)
                 {
                     for (int i = 0; i < set.Attachments.Count; i++)
                     {
