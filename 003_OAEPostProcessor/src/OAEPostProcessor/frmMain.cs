@@ -360,7 +360,7 @@ namespace OAEPostProcessor
             {
                 foreach (EmailAttachmentSetO attachmentSet in emailSet.Items)
                 {
-                    foreach (Microsoft.Office.Interop.Outlook.Attachment osAttachment in attachmentSet.Attachments)
+                    foreach (Microsoft.Office.Interop.Outlook.Attachment outlookAttachment in attachmentSet.Attachments)
                     {
                         // At least one attachment was found, so progress advances per attachment
                         // below rather than once at the end.
@@ -383,12 +383,12 @@ namespace OAEPostProcessor
                                 ProfileId = profile.Id,
                                 Profile = profile,
                                 EMail = attachmentSet.Email,
-                                OriginalAttachmentName = osAttachment.FileName,
-                                Attachment = osAttachment,
+                                OriginalAttachmentName = outlookAttachment.FileName,
+                                Attachment = outlookAttachment,
                                 CommonFolderPath = profile.StorageManager.SaveAllAttachments
                                     ? commonFolderPath[profile.Id] : "",
                             };
-                            if (profile.ZipManager.GetIsValidArchive(osAttachment))
+                            if (profile.ZipManager.GetIsValidArchive(outlookAttachment))
                             {
                                 // Mail has a valid ZIP archive.
 
@@ -408,9 +408,9 @@ namespace OAEPostProcessor
                                         // profiles too.
                                         if (profile.ExecutionManager.GetReplaceExtractedAttachments(attachmentSet.Email.ReceivedTime)
                                             && (attachmentSet.EmbeddingType == EmailAttachmentSetO.EmbeddingTypes.NotEmbedded)
-                                            && !replaceAttachments.ContainsKey(osAttachment.FileName))
+                                            && !replaceAttachments.ContainsKey(outlookAttachment.FileName))
                                         {
-                                            replaceAttachments.Add(osAttachment.FileName, processedItem.AttachmentPath);
+                                            replaceAttachments.Add(outlookAttachment.FileName, processedItem.AttachmentPath);
                                         }
                                     }
                                     // Once any item of this mail fails, this stays true for the
@@ -428,7 +428,7 @@ namespace OAEPostProcessor
                                 // Entries are extracted even when the archive itself is not
                                 // stored. CloseArchive in the finally block ensures the next
                                 // profile or attachment opens the archive fresh.
-                                if (profile.ZipManager.OpenArchive(osAttachment))
+                                if (profile.ZipManager.OpenArchive(outlookAttachment))
                                 {
                                     // archive could be opened.
                                     try
@@ -441,7 +441,7 @@ namespace OAEPostProcessor
                                             // it was recorded.
                                             processedItem = processedItem.ShallowCopy();
                                             processedItem.EMail = attachmentSet.Email;
-                                            processedItem.Attachment = osAttachment;
+                                            processedItem.Attachment = outlookAttachment;
 
                                             if (String.IsNullOrEmpty(zipArchiveName))
                                             {
@@ -458,7 +458,7 @@ namespace OAEPostProcessor
                                             (profile.ZipManager.ZIPArchiveNameToUse == OAEShared.ZipManager.ZIPArchiveNames.DynamicName
                                             && !string.IsNullOrEmpty(zipArchiveName))
                                             ? zipArchiveName
-                                            : System.IO.Path.GetFileNameWithoutExtension(osAttachment.FileName);
+                                            : System.IO.Path.GetFileNameWithoutExtension(outlookAttachment.FileName);
 
                                         foreach (var archiveEntry in profile.ZipManager.GetValidEntries().Where(z => !z.IsDirectory))
                                         {
@@ -467,10 +467,10 @@ namespace OAEPostProcessor
                                             // object would overwrite the earlier records.
                                             processedItem = processedItem.ShallowCopy();
                                             processedItem.EMail = attachmentSet.Email;
-                                            processedItem.Attachment = osAttachment;
+                                            processedItem.Attachment = outlookAttachment;
                                             // For example, "data.zip" and "a\b.pdf" give
                                             // "data.zip\a\b.pdf".
-                                            processedItem.OriginalAttachmentName = System.IO.Path.Combine(osAttachment.FileName, archiveEntry.FileName);
+                                            processedItem.OriginalAttachmentName = System.IO.Path.Combine(outlookAttachment.FileName, archiveEntry.FileName);
                                             processedItem.ZipEntry = archiveEntry;
                                             processedItem.ZipArchiveName = zipArchiveEntryName;
 
@@ -493,9 +493,9 @@ namespace OAEPostProcessor
                                     savedAnAttachment = true;
                                     if (profile.ExecutionManager.GetReplaceExtractedAttachments(attachmentSet.Email.ReceivedTime)
                                         && (attachmentSet.EmbeddingType == EmailAttachmentSetO.EmbeddingTypes.NotEmbedded)
-                                        && !replaceAttachments.ContainsKey(osAttachment.FileName))
+                                        && !replaceAttachments.ContainsKey(outlookAttachment.FileName))
                                     {
-                                        replaceAttachments.Add(osAttachment.FileName, processedItem.AttachmentPath);
+                                        replaceAttachments.Add(outlookAttachment.FileName, processedItem.AttachmentPath);
                                     }
                                 }
                                 cancelExecution = cancelExecution || (processedItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
