@@ -708,11 +708,11 @@ namespace OAEPostProcessor
                     OAEShared.OutlookHelper.Collect();
                 }
 
-                var totalEmailCount = _totalCount = GetTotalEmailCount(_session);
+                _totalCount = GetTotalEmailCount(_session);
 
-                OAEShared.IPCInfo.PostProcessTotalCount = totalEmailCount;
+                OAEShared.IPCInfo.PostProcessTotalCount = _totalCount;
                 OAEShared.OutlookHelper.Collect();
-                if (totalEmailCount > 0)
+                if (_totalCount > 0)
                 {
                     foreach (var folderPath in OAEShared.SubFolderHelper.GetFolderPathsRDO(_session, _profiles))
                     {
