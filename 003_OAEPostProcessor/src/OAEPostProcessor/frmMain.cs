@@ -342,10 +342,10 @@ namespace OAEPostProcessor
                 return;
             }
 
-            EmailAttachmentSetsO email = new EmailAttachmentSetsO(outlookMailItem, folderPath, outlookApplication);
+            EmailAttachmentSetsO emailSet = new EmailAttachmentSetsO(outlookMailItem, folderPath, outlookApplication);
             // Has keys for all _profiles. It is only indexed below for profiles with
             // SaveAllAttachments.
-            Dictionary<Guid, string> commonFolderPath = email.GetCommonFolderPath(_profiles);
+            Dictionary<Guid, string> commonFolderPath = emailSet.GetCommonFolderPath(_profiles);
             bool isValid = false;
             bool savedAnAttachment = false;
             bool cancelExecution = false;
@@ -358,9 +358,9 @@ namespace OAEPostProcessor
 
             try
             {
-                foreach (EmailAttachmentSetO attachmentSet in email.Items)
+                foreach (EmailAttachmentSetO attachmentSet in emailSet.Items)
                 {
-                    foreach (Microsoft.Office.Interop.Outlook.Attachment osAttachment in attachmentSet.Attachments)
+                    foreach (Microsoft.Office.Interop.Outlook.Attachment outlookAttachment in attachmentSet.Attachments)
                     {
                         // At least one attachment was found, so progress advances per attachment
                         // below rather than once at the end.
@@ -371,7 +371,7 @@ namespace OAEPostProcessor
 
                             // One record per attachment and profile: an attachment matched by two
                             // profiles yields two records.
-                            var dummyItem = new ProcessedItem()
+                            var processedItem = new ProcessedItem()
                             {
                                 ProcessType = ProcessedItem.ItemProcessType.Subsequent,
                                 SenderAddress = OAEShared.MailWrapper.GetSenderSMTPAddress(attachmentSet.Email),
@@ -383,12 +383,12 @@ namespace OAEPostProcessor
                                 ProfileId = profile.Id,
                                 Profile = profile,
                                 EMail = attachmentSet.Email,
-                                OriginalAttachmentName = osAttachment.FileName,
-                                Attachment = osAttachment,
+                                OriginalAttachmentName = outlookAttachment.FileName,
+                                Attachment = outlookAttachment,
                                 CommonFolderPath = profile.StorageManager.SaveAllAttachments
                                     ? commonFolderPath[profile.Id] : "",
                             };
-                            if (profile.ZipManager.GetIsValidArchive(osAttachment))
+                            if (profile.ZipManager.GetIsValidArchive(outlookAttachment))
                             {
                                 // Mail has a valid ZIP archive.
 
@@ -399,36 +399,36 @@ namespace OAEPostProcessor
                                 if (profile.ZipManager.StoreZipArchive)
                                 {
                                     // Store ZIP archive
-                                    if (ProcessAttachment(dummyItem, executionList, savedAttachments))
+                                    if (ProcessAttachment(processedItem, executionList, savedAttachments))
                                     {
                                         savedAnAttachment = true;
-                                        // Only top-level attachments (EmbeddingType 0) go into the
+                                        // Only top-level attachments (NotEmbedded) go into the
                                         // replacement map. It is keyed by file name, so with
                                         // duplicate names the first stored path wins, across
                                         // profiles too.
                                         if (profile.ExecutionManager.GetReplaceExtractedAttachments(attachmentSet.Email.ReceivedTime)
-                                            && (attachmentSet.EmbeddingType == 0)
-                                            && !replaceAttachments.ContainsKey(osAttachment.FileName))
+                                            && (attachmentSet.EmbeddingType == EmailAttachmentSetO.EmbeddingTypes.NotEmbedded)
+                                            && !replaceAttachments.ContainsKey(outlookAttachment.FileName))
                                         {
-                                            replaceAttachments.Add(osAttachment.FileName, dummyItem.AttachmentPath);
+                                            replaceAttachments.Add(outlookAttachment.FileName, processedItem.AttachmentPath);
                                         }
                                     }
                                     // Once any item of this mail fails, this stays true for the
                                     // rest of the mail.
-                                    cancelExecution = cancelExecution || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
+                                    cancelExecution = cancelExecution || (processedItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
                                     if (!cancelExecution)
                                     {
                                         // The name is taken only while nothing has failed;
                                         // otherwise it is worked out again below in MailZip mode.
                                         // A stored path ending in "invoices.zip" gives "invoices".
-                                        zipArchiveName = System.IO.Path.GetFileNameWithoutExtension(dummyItem.AttachmentPath);
+                                        zipArchiveName = System.IO.Path.GetFileNameWithoutExtension(processedItem.AttachmentPath);
                                     }
                                 }
 
                                 // Entries are extracted even when the archive itself is not
                                 // stored. CloseArchive in the finally block ensures the next
                                 // profile or attachment opens the archive fresh.
-                                if (profile.ZipManager.OpenArchive(osAttachment))
+                                if (profile.ZipManager.OpenArchive(outlookAttachment))
                                 {
                                     // archive could be opened.
                                     try
@@ -439,15 +439,15 @@ namespace OAEPostProcessor
                                             // unchanged. Mail and attachment are set again because
                                             // CleanUpComObjects has been called on the original if
                                             // it was recorded.
-                                            dummyItem = dummyItem.ShallowCopy();
-                                            dummyItem.EMail = attachmentSet.Email;
-                                            dummyItem.Attachment = osAttachment;
+                                            processedItem = processedItem.ShallowCopy();
+                                            processedItem.EMail = attachmentSet.Email;
+                                            processedItem.Attachment = outlookAttachment;
 
                                             if (String.IsNullOrEmpty(zipArchiveName))
                                             {
                                                 // Gives the name the archive would get, without
                                                 // saving it.
-                                                zipArchiveName = System.IO.Path.GetFileNameWithoutExtension(OAEShared.FileWriter.GetAttachmentPath(dummyItem));
+                                                zipArchiveName = System.IO.Path.GetFileNameWithoutExtension(OAEShared.FileWriter.GetAttachmentPath(processedItem));
                                             }
                                         }
 
@@ -458,25 +458,25 @@ namespace OAEPostProcessor
                                             (profile.ZipManager.ZIPArchiveNameToUse == OAEShared.ZipManager.ZIPArchiveNames.DynamicName
                                             && !string.IsNullOrEmpty(zipArchiveName))
                                             ? zipArchiveName
-                                            : System.IO.Path.GetFileNameWithoutExtension(osAttachment.FileName);
+                                            : System.IO.Path.GetFileNameWithoutExtension(outlookAttachment.FileName);
 
                                         foreach (var archiveEntry in profile.ZipManager.GetValidEntries().Where(z => !z.IsDirectory))
                                         {
                                             // A new copy is made for each entry because each
                                             // record is added to the processed lists. Reusing one
                                             // object would overwrite the earlier records.
-                                            dummyItem = dummyItem.ShallowCopy();
-                                            dummyItem.EMail = attachmentSet.Email;
-                                            dummyItem.Attachment = osAttachment;
+                                            processedItem = processedItem.ShallowCopy();
+                                            processedItem.EMail = attachmentSet.Email;
+                                            processedItem.Attachment = outlookAttachment;
                                             // For example, "data.zip" and "a\b.pdf" give
                                             // "data.zip\a\b.pdf".
-                                            dummyItem.OriginalAttachmentName = System.IO.Path.Combine(osAttachment.FileName, archiveEntry.FileName);
-                                            dummyItem.ZipEntry = archiveEntry;
-                                            dummyItem.ZipArchiveName = zipArchiveEntryName;
+                                            processedItem.OriginalAttachmentName = System.IO.Path.Combine(outlookAttachment.FileName, archiveEntry.FileName);
+                                            processedItem.ZipEntry = archiveEntry;
+                                            processedItem.ZipArchiveName = zipArchiveEntryName;
 
                                             // "|=" keeps the flag true once any entry was saved.
-                                            savedAnAttachment |= ProcessAttachment(dummyItem, executionList, savedAttachments);
-                                            cancelExecution = cancelExecution || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
+                                            savedAnAttachment |= ProcessAttachment(processedItem, executionList, savedAttachments);
+                                            cancelExecution = cancelExecution || (processedItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
                                         }
                                     }
                                     finally
@@ -488,17 +488,17 @@ namespace OAEPostProcessor
                             }
                             else
                             {
-                                if (ProcessAttachment(dummyItem, executionList, savedAttachments))
+                                if (ProcessAttachment(processedItem, executionList, savedAttachments))
                                 {
                                     savedAnAttachment = true;
                                     if (profile.ExecutionManager.GetReplaceExtractedAttachments(attachmentSet.Email.ReceivedTime)
-                                        && (attachmentSet.EmbeddingType == 0)
-                                        && !replaceAttachments.ContainsKey(osAttachment.FileName))
+                                        && (attachmentSet.EmbeddingType == EmailAttachmentSetO.EmbeddingTypes.NotEmbedded)
+                                        && !replaceAttachments.ContainsKey(outlookAttachment.FileName))
                                     {
-                                        replaceAttachments.Add(osAttachment.FileName, dummyItem.AttachmentPath);
+                                        replaceAttachments.Add(outlookAttachment.FileName, processedItem.AttachmentPath);
                                     }
                                 }
-                                cancelExecution = cancelExecution || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
+                                cancelExecution = cancelExecution || (processedItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
                             }
                         }
                         // Advances once per attachment, however many profiles handled it. The
@@ -511,7 +511,7 @@ namespace OAEPostProcessor
                 }
 
                 // embedded messages an inline objects
-                foreach (var set in email.Items)
+                foreach (var set in emailSet.Items)
                 {
                     for (int i = 0; i < set.Attachments.Count; i++)
                     {
@@ -708,11 +708,11 @@ namespace OAEPostProcessor
                     OAEShared.OutlookHelper.Collect();
                 }
 
-                var totalEmailCount = _totalCount = GetTotalEmailCount(_session);
+                _totalCount = GetTotalEmailCount(_session);
 
-                OAEShared.IPCInfo.PostProcessTotalCount = totalEmailCount;
+                OAEShared.IPCInfo.PostProcessTotalCount = _totalCount;
                 OAEShared.OutlookHelper.Collect();
-                if (totalEmailCount > 0)
+                if (_totalCount > 0)
                 {
                     foreach (var folderPath in OAEShared.SubFolderHelper.GetFolderPathsRDO(_session, _profiles))
                     {
@@ -905,7 +905,7 @@ namespace OAEPostProcessor
 
                         foreach (OAEShared.Profile profile in validProfiles)
                         {
-                            var dummyItem = new ProcessedItem()
+                            var processedItem = new ProcessedItem()
                             {
                                 ProcessType = ProcessedItem.ItemProcessType.Subsequent,
                                 SenderAddress = OAEShared.MailWrapper.GetSenderSMTPAddress(attachmentSet.Email),
@@ -932,20 +932,20 @@ namespace OAEPostProcessor
                                 if (profile.ZipManager.StoreZipArchive)
                                 {
                                     // Store ZIP archive
-                                    if (ProcessAttachment(dummyItem, executionList, savedAttachments))
+                                    if (ProcessAttachment(processedItem, executionList, savedAttachments))
                                     {
                                         savedAnAttachment = true;
                                         if (profile.ExecutionManager.GetReplaceExtractedAttachments(attachmentSet.Email.ReceivedTime)
-                                            && (attachmentSet.EmbeddingType == 0)
+                                            && (attachmentSet.EmbeddingType == EmailAttachmentSetRDO.EmbeddingTypes.NotEmbedded)
                                             && !replaceAttachments.ContainsKey(rdoAttachment.FileName))
                                         {
-                                            replaceAttachments.Add(rdoAttachment.FileName, dummyItem.AttachmentPath);
+                                            replaceAttachments.Add(rdoAttachment.FileName, processedItem.AttachmentPath);
                                         }
                                     }
-                                    cancelProcessing = cancelProcessing || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
+                                    cancelProcessing = cancelProcessing || (processedItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
                                     if (!cancelProcessing)
                                     {
-                                        zipArchiveName = System.IO.Path.GetFileNameWithoutExtension(dummyItem.AttachmentPath);
+                                        zipArchiveName = System.IO.Path.GetFileNameWithoutExtension(processedItem.AttachmentPath);
                                     }
                                 }
                                 if (profile.ZipManager.OpenArchive(rdoAttachment))
@@ -955,13 +955,13 @@ namespace OAEPostProcessor
                                     {
                                         if (profile.ZipManager.ZIPArchiveNameToUse == OAEShared.ZipManager.ZIPArchiveNames.DynamicName)
                                         {
-                                            dummyItem = dummyItem.ShallowCopy();
-                                            dummyItem.EMailRDO = attachmentSet.Email;
-                                            dummyItem.AttachmentRDO = rdoAttachment;
+                                            processedItem = processedItem.ShallowCopy();
+                                            processedItem.EMailRDO = attachmentSet.Email;
+                                            processedItem.AttachmentRDO = rdoAttachment;
 
                                             if (String.IsNullOrEmpty(zipArchiveName))
                                             {
-                                                zipArchiveName = System.IO.Path.GetFileNameWithoutExtension(OAEShared.FileWriter.GetAttachmentPath(dummyItem));
+                                                zipArchiveName = System.IO.Path.GetFileNameWithoutExtension(OAEShared.FileWriter.GetAttachmentPath(processedItem));
                                             }
                                         }
 
@@ -973,16 +973,16 @@ namespace OAEPostProcessor
 
                                         foreach (var archiveEntry in profile.ZipManager.GetValidEntries().Where(z => !z.IsDirectory))
                                         {
-                                            dummyItem = dummyItem.ShallowCopy();
-                                            dummyItem.EMailRDO = attachmentSet.Email;
-                                            dummyItem.AttachmentRDO = rdoAttachment;
-                                            dummyItem.OriginalAttachmentName = System.IO.Path.Combine(rdoAttachment.FileName, archiveEntry.FileName);
-                                            dummyItem.ZipEntry = archiveEntry;
-                                            dummyItem.ZipArchiveName = zipArchiveEntryName;
+                                            processedItem = processedItem.ShallowCopy();
+                                            processedItem.EMailRDO = attachmentSet.Email;
+                                            processedItem.AttachmentRDO = rdoAttachment;
+                                            processedItem.OriginalAttachmentName = System.IO.Path.Combine(rdoAttachment.FileName, archiveEntry.FileName);
+                                            processedItem.ZipEntry = archiveEntry;
+                                            processedItem.ZipArchiveName = zipArchiveEntryName;
 
 
-                                            savedAnAttachment |= ProcessAttachment(dummyItem, executionList, savedAttachments);
-                                            cancelProcessing = cancelProcessing || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
+                                            savedAnAttachment |= ProcessAttachment(processedItem, executionList, savedAttachments);
+                                            cancelProcessing = cancelProcessing || (processedItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
                                         }
                                     }
                                     finally
@@ -993,17 +993,17 @@ namespace OAEPostProcessor
                             }
                             else
                             {
-                                if (ProcessAttachment(dummyItem, executionList, savedAttachments))
+                                if (ProcessAttachment(processedItem, executionList, savedAttachments))
                                 {
                                     savedAnAttachment = true;
                                     if (profile.ExecutionManager.GetReplaceExtractedAttachments(attachmentSet.Email.ReceivedTime)
-                                        && (attachmentSet.EmbeddingType == 0)
+                                        && (attachmentSet.EmbeddingType == EmailAttachmentSetRDO.EmbeddingTypes.NotEmbedded)
                                         && !replaceAttachments.ContainsKey(rdoAttachment.FileName))
                                     {
-                                        replaceAttachments.Add(rdoAttachment.FileName, dummyItem.AttachmentPath);
+                                        replaceAttachments.Add(rdoAttachment.FileName, processedItem.AttachmentPath);
                                     }
                                 }
-                                cancelProcessing = cancelProcessing || (dummyItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
+                                cancelProcessing = cancelProcessing || (processedItem.ProcessStatus == OAEShared.ProcessedItem.ItemProcessStatus.Error);
                             }
                         }
                         _progressValue++;
