@@ -14,9 +14,9 @@ namespace OAELinkDelegator
         /// text is originalFileName, under the attachment's original name (the link's name without
         /// ".attlnk"), and saves the mail. False when the mail holds no such link or on any error.
         /// </summary>
-        public static bool GetCouldRestoreAttachmentWithRDO(Application outlookApplication, string originalFileName, out string newStoreID)
+        public static bool GetCouldRestoreAttachmentWithRDO(Application outlookApplication, string originalFileName, out string newEntryID)
         {
-            newStoreID = null;
+            newEntryID = null;
             string tempPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             try
             {
@@ -45,7 +45,7 @@ namespace OAELinkDelegator
                     attachments.Add(restoredFile);
                     email.Save();
 
-                    newStoreID = email.EntryID;
+                    newEntryID = email.EntryID;
                     return true;
                 }
             }

@@ -120,7 +120,7 @@ namespace OAELinkDelegator
                     return;
                 }
 
-                if (GetCouldRestoreAttachmentWithRDO(outlookApplication, originalFileName, out string newStoreID))
+                if (GetCouldRestoreAttachmentWithRDO(outlookApplication, originalFileName, out string newEntryID))
                 {
                     GC.Collect();
                     GC.Collect();
@@ -128,7 +128,7 @@ namespace OAELinkDelegator
                     MailItem item = null;
                     try
                     {
-                        item = (dynamic)outlookApplication.Session.GetItemFromID(newStoreID, Type.Missing);
+                        item = (dynamic)outlookApplication.Session.GetItemFromID(newEntryID, Type.Missing);
                     }
                     catch (Exception ex)
                     {

@@ -139,8 +139,8 @@ namespace OAE.Tests
             Environment.SetEnvironmentVariable("OAE_SELECTED_ENTRYID", mail);
             try
             {
-                Assert.True(OAELinkDelegator.LinkDelegator.GetCouldRestoreAttachmentWithRDO(outlook, saved, out var newStoreID));
-                Assert.Equal("Invoice", (string)outlook.Session.GetItemFromID(newStoreID).Subject);
+                Assert.True(OAELinkDelegator.LinkDelegator.GetCouldRestoreAttachmentWithRDO(outlook, saved, out var newEntryID));
+                Assert.Equal("Invoice", (string)outlook.Session.GetItemFromID(newEntryID).Subject);
             }
             finally
             {
