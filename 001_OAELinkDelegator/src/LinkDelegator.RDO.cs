@@ -23,7 +23,7 @@ namespace OAELinkDelegator
                 RDOSession session = RedemptionLoader.new_RDOSession();
                 session.MAPIOBJECT = outlookApplication.Session.MAPIOBJECT;
 
-                MailItem originalItem = (dynamic)outlookApplication.ActiveExplorer().Selection[1];
+                MailItem originalItem = outlookApplication.ActiveExplorer().Selection[1];
                 RDOMail email = session.GetMessageFromID(originalItem.EntryID);
                 RDOAttachments attachments = email.Attachments;
 

@@ -128,7 +128,7 @@ namespace OAELinkDelegator
                     MailItem item = null;
                     try
                     {
-                        item = (dynamic)outlookApplication.Session.GetItemFromID(newEntryID, Type.Missing);
+                        item = outlookApplication.Session.GetItemFromID(newEntryID, Type.Missing);
                     }
                     catch (Exception ex)
                     {
@@ -160,7 +160,7 @@ namespace OAELinkDelegator
             inlineDisplayed = false;
             try
             {
-                MailItem originalItem = (dynamic)outlookApplication.ActiveExplorer().Selection[1];
+                MailItem originalItem = outlookApplication.ActiveExplorer().Selection[1];
 
                 if (outlookApplication.ActiveExplorer().ActiveInlineResponse is MailItem)
                 {
