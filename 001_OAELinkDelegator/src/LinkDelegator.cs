@@ -25,15 +25,15 @@ namespace OAELinkDelegator
                 {
                     var task = Options.Instance.LinkDelegationTask;
                     string originalFileName = File.ReadAllText(cmdLine.Last(), Encoding.UTF8);
-                    string originalFileName1 = File.ReadAllText(cmdLine.Last(), Encoding.Default);
+                    string originalFileNameAnsi = File.ReadAllText(cmdLine.Last(), Encoding.Default);
 
                     if (File.Exists(originalFileName))
                     {
                         StartTask(task, originalFileName);
                     }
-                    else if (File.Exists(originalFileName1))
+                    else if (File.Exists(originalFileNameAnsi))
                     {
-                        StartTask(task, originalFileName1);
+                        StartTask(task, originalFileNameAnsi);
                     }
                     else
                     {
