@@ -25,15 +25,15 @@ namespace OAELinkDelegator
                 {
                     var task = Options.Instance.LinkDelegationTask;
                     string originalFileName = File.ReadAllText(cmdLine.Last(), Encoding.UTF8);
-                    string originalFileName1 = File.ReadAllText(cmdLine.Last(), Encoding.Default);
+                    string originalFileNameAnsi = File.ReadAllText(cmdLine.Last(), Encoding.Default);
 
                     if (File.Exists(originalFileName))
                     {
                         StartTask(task, originalFileName);
                     }
-                    else if (File.Exists(originalFileName1))
+                    else if (File.Exists(originalFileNameAnsi))
                     {
-                        StartTask(task, originalFileName1);
+                        StartTask(task, originalFileNameAnsi);
                     }
                     else
                     {
@@ -120,7 +120,7 @@ namespace OAELinkDelegator
                     return;
                 }
 
-                if (GetCouldRestoreAttachmentWithRDO(outlookApplication, originalFileName, out string newStoreID))
+                if (GetCouldRestoreAttachmentWithRDO(outlookApplication, originalFileName, out string newEntryID))
                 {
                     GC.Collect();
                     GC.Collect();
@@ -128,7 +128,7 @@ namespace OAELinkDelegator
                     MailItem item = null;
                     try
                     {
-                        item = (dynamic)outlookApplication.Session.GetItemFromID(newStoreID, Type.Missing);
+                        item = outlookApplication.Session.GetItemFromID(newEntryID, Type.Missing);
                     }
                     catch (Exception ex)
                     {
@@ -160,7 +160,7 @@ namespace OAELinkDelegator
             inlineDisplayed = false;
             try
             {
-                MailItem originalItem = (dynamic)outlookApplication.ActiveExplorer().Selection[1];
+                MailItem originalItem = outlookApplication.ActiveExplorer().Selection[1];
 
                 if (outlookApplication.ActiveExplorer().ActiveInlineResponse is MailItem)
                 {
