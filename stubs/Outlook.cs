@@ -166,7 +166,7 @@ namespace Microsoft.Office.Interop.Outlook
 
         public dynamic this[object Index] => new MailItem(_application, _query.Load(_application.Box, Index));
 
-        /// <summary>Dates in the filter are written "yyyy-MM-dd H:mm" (year-day-month).</summary>
+        /// <summary>Dates in the filter are written "yyyy-MM-dd H:mm" (year-month-day).</summary>
         public Items Restrict(string Filter) => new Items(_application, _query.Restrict(Filter, "yyyy-MM-dd H:mm"));
 
         public void Sort(string Property, object Descending = null) => _query.Sort(Property, Descending);
